@@ -104,7 +104,7 @@ public class BaseItemButton : MonoBehaviour {
             return;
 
         casterIndicator.SetSize(indicatorDiameter);
-        casterIndicator.ShowAtPosition(Camera.main.ScreenToWorldPoint(pointerData.position));
+        casterIndicator.ShowAtPosition(Camera.main.ScreenToWorldPoint(pointerData.position), false);
     }
 
     public void OnBeginDrag(PointerEventData pointerData) {

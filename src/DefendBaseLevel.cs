@@ -14,6 +14,7 @@ public class DefendBaseLevel : BloodedGameObject
     public BaseGun mainGun;
     public BaseGun canonGun;
     public BaseGun missileLauncher;
+    public Transform funPosGO;
 	public Vector3 canonPos;
 	public Vector3 missileLauncherPos;
 	public UserData userData;
@@ -254,9 +255,9 @@ public class DefendBaseLevel : BloodedGameObject
 		// damage < 100
 		if(dam < 100)
 		{
-			// Random.Range(int, int) excludes its max, so one of I1, I1+1, I1+2 plays. Hits of 100
-			// or more play none.
-			soundController.PlayBaseImpactSFX(SoundController.SFXBaseImpact.I1 + UnityEngine.Random.Range(0, 3));
+			// Random.Range(int, int) excludes its max, so one of the three tracks from BaseImpact1
+			// on plays. Hits of 100 or more play none.
+			soundController.PlayBaseImpactSFX(SoundController.SFXBaseImpact.BaseImpact1 + UnityEngine.Random.Range(0, 3));
 		}
         // Adds dam as passed, with no limit to the HP that remained.
         totalHPLost += dam;

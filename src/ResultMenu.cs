@@ -86,7 +86,7 @@ public class ResultMenu : PopupMenu
         if (success)
         {
             GoogleAnalyticsV4.instance.LogEvent(string.Format("{0}.{1}", UserData.StageSelect, UserData.EventSelect), "Win", string.Empty, 0);
-            int sfxStar = (int)SoundController.SFXTrack.Star;
+            int sfxStar = (int)SoundController.SFXTrack.Star1;
             SoundController.Instance.PlayBGM(SoundController.BGMTrack.Win);
             // er is a copy of a struct, so changes to it are kept only when it is written back
             // into the array, which happens in the 4.1 s callback.

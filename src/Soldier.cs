@@ -60,7 +60,7 @@ public class Soldier : BloodedGameObject, IMove, IShot
         spriteAnimator = GetComponent<SpriteAnimator>();
 
 		if (mBloodBar != null)
-			mBloodBar.Init (kq, 0.5f, 0.2f);
+			mBloodBar.Init (mTransform, 0.5f, 0.2f);
     }
 
     void UpdateState(State newState)
@@ -146,17 +146,17 @@ public class Soldier : BloodedGameObject, IMove, IShot
         SetMoveState(0);
 
         if(destroyAnimation != null)
-            destroyAnimation.Spawn(this.kq.parent,this.kq.position, this.kq.rotation);
+            destroyAnimation.Spawn(this.mTransform.parent,this.mTransform.position, this.mTransform.rotation);
 
-        GameManager.Instance.RemoveAttacker(this.kq);
+        GameManager.Instance.RemoveAttacker(this.mTransform);
 
-        float x = this.kq.position.sqrMagnitude;
+        float x = this.mTransform.position.sqrMagnitude;
         // Volume falls with squared distance from the origin: at 0 it is 1.0, at 72.5 it is 0.55,
         // at 145 it is 0.1, and beyond that it is lower still.
         float a = (1f - x/145f)*0.9f + 0.1f;
         Debug.Log(x + " " + a);
-        // Picks one of the four tracks from Boom_01 on.
-        SoundController.Instance.PlaySFX(SoundController.SFXTrack.Boom_01 + UnityEngine.Random.Range(0,4), a);
+        // Picks one of the four tracks from Death1 on.
+        SoundController.Instance.PlaySFX(SoundController.SFXTrack.Death1 + UnityEngine.Random.Range(0,4), a);
         this.gameObject.Recycle();
     }
 
@@ -235,7 +235,7 @@ public class Soldier : BloodedGameObject, IMove, IShot
 
     public void SingleShot(Transform target)
     {
-        GameObject go = projectile.Spawn(kq.parent, shotEffect.position, kq.rotation);
+        GameObject go = projectile.Spawn(mTransform.parent, shotEffect.position, mTransform.rotation);
         Projectile bullet = go.GetComponent<Projectile>();
         bullet.StartMoving(aimTarget);
 

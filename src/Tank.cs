@@ -62,7 +62,7 @@ public class Tank : BloodedGameObject, IMove
             gun.mainTarget = aimTarget.transform;
         });
 		if (mBloodBar != null)
-			mBloodBar.Init (kq, 0.5f, 1f);
+			mBloodBar.Init (mTransform, 0.5f, 1f);
     }
 
     void UpdateState(State newState)
@@ -134,7 +134,7 @@ public class Tank : BloodedGameObject, IMove
         bodySpriteRenderer.sprite = destroySpriteBody;
         listGuns.ForEach(gun => gun.TobeDestroy());
         UpdateState(State.destroyed);
-        destroyEffect.Spawn(kq.parent, this.kq.position);
+        destroyEffect.Spawn(mTransform.parent, this.mTransform.position);
         GetComponent<Collider2D>().enabled = false;
         SetMoveState(0);
         SoundController.Instance.PlaySFX(SoundController.SFXTrack.VehicalExplode,1);
@@ -143,7 +143,7 @@ public class Tank : BloodedGameObject, IMove
             gameObject.Recycle();
         });
         // Removed from the attackers right away even though the fade is still running.
-        GameManager.Instance.RemoveAttacker(this.kq);
+        GameManager.Instance.RemoveAttacker(this.mTransform);
     }
 
     public Transform GetMoveTarget()

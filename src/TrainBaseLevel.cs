@@ -122,7 +122,7 @@ public class TrainBaseLevel : BloodedGameObject {
 
         // Only hits under 100 play one of three impact sounds picked at random.
         if (dam < 100)
-            soundController.PlayBaseImpactSFX(SoundController.SFXBaseImpact.IMPACT_1 + UnityEngine.Random.Range(0, 3));
+            soundController.PlayBaseImpactSFX(SoundController.SFXBaseImpact.BaseImpact1 + UnityEngine.Random.Range(0, 3));
 
         this.totalHPLost += dam;
 

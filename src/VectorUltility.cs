@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class VectorUltility 
+public static class VectorUltility 
 {
 	public static Vector3 RotatePointAroundPivot (Vector3 point, Vector3 pivot, Vector3 angles)
 	{
@@ -12,7 +12,7 @@ public class VectorUltility
 		return point;
 	}
 
-	public static Vector3 RandomPosition (Vector3 origin, float distance)
+	public static Vector3 RandomPosition (this Vector3 origin, float distance)
 	{
 		// The offset lies in the XY plane; starting from Vector3.one makes z equal origin.z + 1.
 		Vector3 randomDirection = Vector3.one;
@@ -23,7 +23,7 @@ public class VectorUltility
 		return randomDirection + origin;
 	}
 
-	public static Vector3 RandomPosition (Vector3 topLeft,Vector3 bottomRight)
+	public static Vector3 RandomPosition (this Vector3 topLeft,Vector3 bottomRight)
 	{
 		// z is always 1.
 		Vector3 newPosition = Vector3.one;
@@ -32,7 +32,7 @@ public class VectorUltility
 
 		return newPosition;
 	}
-	public static Vector3 RandomPosition (Vector3 origin, float width,float height)
+	public static Vector3 RandomPosition (this Vector3 origin, float width,float height)
 	{
 		Vector3 newPosition = Vector3.one;
 		newPosition.x = origin.x + UnityEngine.Random.Range (-width * 0.5f, width * 0.5f); 

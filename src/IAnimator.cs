@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a component that animates a sprite.
+/// </summary>
+public interface IAnimator
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks an attacker that shoots on its own.
+/// </summary>
+public interface IShot
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// What a store refill restores: energy or HP.
+/// </summary>
+public enum ItemType
+{
+    EN, HP
+}

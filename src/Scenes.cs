@@ -1,0 +1,7 @@
+/// <summary>
+/// Scenes by build index.
+/// </summary>
+public enum Scenes
+{
+    MENU = 0
+}
