@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Resources for GameMenus.
+/// </summary>
+public static class GameMenus
+{
+    public static void Register()
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Resources for MenuPrefabs.
+/// </summary>
+public static class MenuPrefabs
+{
+    public static void Register()
+    {
+    }
+}
