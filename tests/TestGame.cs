@@ -36,7 +36,7 @@ public abstract class TestGame : IDisposable
         type.GetField(field, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, value);
     }
 
-    static void ResetStatics()
+    protected static void ResetStatics()
     {
         SetStatic(typeof(UserData), "userData", null);
         SetStatic(typeof(UserData), "markAsDirty", true);

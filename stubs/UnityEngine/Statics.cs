@@ -185,7 +185,7 @@ namespace UnityEngine
             file = path;
             values = new Dictionary<string, object>();
             if (path == null || !File.Exists(path)) return;
-            var stored = JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(path));
+            var stored = JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(path)) ?? values;
             foreach (var kv in stored)
                 values[kv.Key] = kv.Value is long ? (object)(int)(long)kv.Value : kv.Value is double ? (object)(float)(double)kv.Value : kv.Value;
         }

@@ -359,6 +359,7 @@ namespace UnityEngine
         /// the scene being built is done.</summary>
         internal static void MakeLive(GameObject root)
         {
+            if (CurrentMode == Mode.Asset) return;
             foreach (var t in root.transform.SelfAndDescendants())
             {
                 var go = t.gameObjectValue;
