@@ -23,8 +23,8 @@ public class AutoIncrease : GALSAROSingletonMonoBehaviour<AutoIncrease>{
 
 		// Adds the per-level restore amount, then caps at the total. For example, HP 95 + 10 with
 		// a total of 100 gives 100.
-		data.CurrentHP = Mathf.Min (data.CurrentHP += LVDesign .TimeRestoreHPBase[data.BaseLevel], data.TotalHP);
-		data.CurrentEnergy = Mathf.Min (data.CurrentEnergy += LVDesign .TimeRestoreENBase[data.BaseLevel], data.TotalEnergy);
+		data.CurrentHP = Mathf.Min (data.CurrentHP += LVDesign .TimeRestoreHPBase[data.BaseLevel - 1], data.TotalHP);
+		data.CurrentEnergy = Mathf.Min (data.CurrentEnergy += LVDesign .TimeRestoreENBase[data.BaseLevel - 1], data.TotalEnergy);
 
         PageManager.Instance.UpdateHPEN(data);
 	}

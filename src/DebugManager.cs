@@ -62,6 +62,8 @@ public class DebugManager : GALSAROSingletonMonoBehaviour<DebugManager> {
         userData.CurrentEnergy = int.Parse(ipCurEN.text);
         userData.CurrentHP = int.Parse(ipCurHP.text);
         UserData.SaveData(userData);
+        // The menu's copy is the one saved when it is left, so it takes what was saved here.
+        AutoIncrease.Instance.data = userData = UserData.ReadData();
     }
 
     public void AddResource() {
@@ -79,6 +81,7 @@ public class DebugManager : GALSAROSingletonMonoBehaviour<DebugManager> {
         userData.Money += int.Parse(ipMoney.text);
         Debug.Log(userData.HP25);
         UserData.SaveData(userData);
+        AutoIncrease.Instance.data = userData = UserData.ReadData();
     }
 
     public void ReloadScene() {
@@ -89,5 +92,6 @@ public class DebugManager : GALSAROSingletonMonoBehaviour<DebugManager> {
         // Plain new UserData skips DefaultUserData, so money and starter items start at zero.
         userData = new UserData();
         UserData.SaveData(userData);
+        AutoIncrease.Instance.data = userData = UserData.ReadData();
     }
 }

@@ -94,6 +94,7 @@ public class GoogleAds : MonoBehaviour
         };
 
         // Both ads are requested up front because they take time to load before they can be shown.
+        RequestBanner();
         RequestInterstitial();
         RequestRewardBasedVideo();
     }

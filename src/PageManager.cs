@@ -85,10 +85,13 @@ public class PageManager : GALSAROSingletonMonoBehaviour<PageManager>
         StartPage.SetActive(UserData.BreakOutStage != 1 && UserData.BreakOutStage != 2);
 
         ShowUserData();
+        SoundController.Instance.PlayBGM(SoundController.BGMTrack.Menu);
+        GoogleAds.ShowBanner();
     }
 
     public void LoadScene(string name)
     {
+        GoogleAds.HideBanner();
         SceneManager.LoadScene(name);
     }
 

@@ -42,7 +42,7 @@ public class UpgradePage : BasePage
         ButtonBuy.SetActive(true);
         int level = selectedItem.GetLevel(AutoIncrease.Instance.data);
         int[] costs = selectedItem.CostTable;
-        PriceText.text = level < costs.Length ? costs[level].ToString() : "MAX";
+        PriceText.text = level < MaxLevel() ? costs[level].ToString() : "MAX";
     }
 
     public void ButtonBuyClicked()
@@ -53,7 +53,7 @@ public class UpgradePage : BasePage
         UserData data = AutoIncrease.Instance.data;
         int level = selectedItem.GetLevel(data);
         int[] costs = selectedItem.CostTable;
-        if (level >= costs.Length)
+        if (level >= MaxLevel())
         {
             NotificationManager.Instance.ShowMessage("Max level");
             return;
@@ -94,6 +94,15 @@ public class UpgradePage : BasePage
         data.CurrentEnergy = UserData.GetTotalEnergy();
         PageManager.Instance.OnTotalChange();
         ShowBasePrice();
+    }
+
+    /// <summary>
+    /// The chosen part's last level: the main gun stops where its damage and speed tables end
+    /// (level 9), one short of its cost table.
+    /// </summary>
+    int MaxLevel()
+    {
+        return selectedItem.Type == UpgradeItem1.UpgradeType.MainGun ? LVDesign.MainGunDam.Length : selectedItem.CostTable.Length;
     }
 
     void ShowBasePrice()

@@ -60,8 +60,8 @@ public static class Layers
         Physics2D.IgnoreLayerCollision(EnemyBullet, Attacker);
         Physics2D.IgnoreLayerCollision(EnemyBullet, Air);
         Physics2D.IgnoreLayerCollision(EnemyBullet, Obstacle);
-        // The missile scanner only sees aircraft.
-        foreach (var layer in new[] { Attacker, Obstacle, UnThrough, Base, Bullet, EnemyBullet, Deco })
+        // The missile scanner only sees aircraft (ships' hulls are on "Water").
+        foreach (var layer in new[] { Attacker, Obstacle, UnThrough, Base, Bullet, EnemyBullet, Deco, LayerMask.NameToLayer("Water") })
             Physics2D.IgnoreLayerCollision(Scanner, layer);
     }
 }

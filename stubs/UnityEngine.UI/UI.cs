@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.UI: the graphics (Image, Text) keep their state and draw nothing;
 // Button raises onClick on a click; InputField keeps its text; ScrollRect moves its content across
-// its width with horizontalNormalizedPosition.
+// its width with horizontalNormalizedPosition or a drag.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -90,7 +90,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : UIBehaviour, IDragHandler
     {
         public RectTransform content;
 
@@ -103,6 +103,12 @@ namespace UnityEngine.UI
         {
             get { return Range <= 0 ? 0 : -content.anchoredPosition.x / Range; }
             set { content.anchoredPosition = new Vector2(-value * Math.Max(Range, 0), content.anchoredPosition.y); }
+        }
+
+        /// <summary>A drag moves the content across with the pointer, kept within its width.</summary>
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (Range > 0) horizontalNormalizedPosition = Mathf.Clamp01(horizontalNormalizedPosition - eventData.delta.x / Range);
         }
     }
 }
