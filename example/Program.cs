@@ -129,7 +129,7 @@ static class Program
     static void Show(GameObject go)
     {
         Console.WriteLine(go.name + (go.activeInHierarchy ? " (active)" : " (inactive)") + " tag " + go.tag
-            + " layer " + LayerMask.LayerToName(go.layer) + " position " + go.transform.position);
+            + " layer " + LayerMask.LayerToName(go.layer) + " position " + go.transform.position + " scale " + go.transform.localScale);
         foreach (var c in go.GetComponents<Component>())
         {
             var values = Values(c).ToList();
@@ -168,10 +168,11 @@ static class Program
                 get = () => p.GetValue(c);
             }
             else continue;
-            if (!(valueType.IsPrimitive || valueType.IsEnum || valueType == typeof(string))) continue;
+            if (!(valueType.IsPrimitive || valueType.IsEnum || valueType == typeof(string) || valueType == typeof(Sprite))) continue;
             object value;
             try { value = get(); }
             catch { continue; }
+            if (value is Sprite) value = ((Sprite)value).name;
             yield return m.Name + "=" + (value is float ? ((float)value).ToString("0.###", CultureInfo.InvariantCulture) : value);
         }
     }

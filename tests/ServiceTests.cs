@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
@@ -107,5 +109,70 @@ public class ServiceTests : TestGame
             UnityPlayer.PrefsFile = null;
             File.Delete(file);
         }
+    }
+
+    [Fact]
+    public void RewardedVideoRunsItsActionAndReloadsAndTheResultShowsTheInterstitialFromEvent3()
+    {
+        Load("0");
+        Run(0.2f);
+        int rewards = 0;
+        GoogleAds.Instance.SetActionWhenAdRewarded(() => rewards++);
+        GoogleAds.Instance.ShowVideo();
+        Assert.Equal(1, rewards);
+        Assert.True(GoogleAds.Instance.videoAdsLoaded);
+        Assert.Equal(2, Log.Count(l => l == "Request video ads"));
+
+        UserData.StageSelect = 1;
+        foreach (var ev in new[] { 2, 3 })
+        {
+            UserData.EventSelect = ev;
+            Load("TestScene");
+            Run(1);
+            UnityPlayer.PressKey(KeyCode.F);
+            Run(0.5f);
+        }
+        Assert.Equal(1, InterstitialAd.ShowCount);
+    }
+
+    [Fact]
+    public void FirebaseKeysDriveTheUserAndBackupAndTutorialEventsAreLogged()
+    {
+        Load("0");
+        Run(0.2f);
+        var user = UserData.ReadData();
+        user.Money = 777;
+        UserData.SaveData(user);
+        foreach (var key in new[] { KeyCode.C, KeyCode.C, KeyCode.S, KeyCode.I })
+        {
+            UnityPlayer.PressKey(key);
+            Run(0.1f);
+        }
+        Assert.Single(Log, "User Creation completed.");
+        Assert.Single(Log, "User Creation encountered an error.");
+        Assert.Contains("Login completed. userid: uid-1 ProviderId: Firebase", Log);
+
+        user = UserData.ReadData();
+        user.Money = 5;
+        UserData.SaveData(user);
+        UnityPlayer.PressKey(KeyCode.R);
+        Run(0.1f);
+        Assert.Equal(777, UserData.ReadData().Money);
+
+        UnityPlayer.PressKey(KeyCode.D);
+        Run(0.1f);
+        UnityPlayer.PressKey(KeyCode.S);
+        Run(0.1f);
+        Assert.Contains("Delete completed.", Log);
+        Assert.Contains("Login encountered an error.", Log);
+
+        // A stage-1 tutorial battle logs the tutorial's begin, and its end when it is left.
+        UserData.StageSelect = 1;
+        UserData.EventSelect = 1;
+        Load("TestScene");
+        Run(0.2f);
+        Load("0");
+        Assert.Contains("[Firebase Analytics] event tutorial_begin (level=1)", Log);
+        Assert.Contains("[Firebase Analytics] event tutorial_complete (level=1)", Log);
     }
 }

@@ -105,7 +105,7 @@ public static class TrainPrefabs
         bunker.destroyEffect = Blast("BunkerBlast").gameObject;
 
         bool cannon = kind == 2;
-        var bullet = Projectile("Bullet", 4);
+        var bullet = Projectile("Bullet", 10);
         if (cannon)
         {
             var blast = Blast("ShellBlast").gameObject.AddComponent<Explosion>();
@@ -128,7 +128,7 @@ public static class TrainPrefabs
             // A straight gun's shot leaves when its muzzle flash has grown (Gun.Shot).
             if (!cannon) gun.shotEffect = flash;
             gun.shotOnlyMainTarget = true;
-            gun.range = 4;
+            gun.range = 10;
             gun.scanInterval = cannon ? 3 : 1.5f;
             gun.ScanLayer = 1 << Layers.Base;
             gun.dam = cannon ? 40 : 10;
