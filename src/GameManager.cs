@@ -51,6 +51,9 @@ public class GameManager : GALSAROSingletonMonoBehaviour<GameManager>
     private void Start()
     {
         UserData.BreakOutStage = 0;
+        // A battle starts with no pop-up open: the level is static, and the last battle's result,
+        // abort or tutorial left it raised, which stopped Escape from pausing.
+        PopupMenu.topPopupLevel = 0;
         waitForPathScan = new WaitForSeconds(0.1f);
         totalMoneyReward = 0;
         totalEnemyDown = 0;

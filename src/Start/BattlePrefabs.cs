@@ -71,6 +71,7 @@ public static class BattlePrefabs
         });
         Add(B + "Shell", () => Projectile("Shell", "Bullet", 6, 0, "ShellBlast").gameObject);
         Add(B + "EnemyBullet", () => Projectile("EnemyBullet", "EnemyBullet", 4, 2, "Spark").gameObject);
+        // Turrets set their shells' damage; the soldiers' pooled bullets must not share them.
         Add(B + "GunBullet", () => Projectile("GunBullet", "EnemyBullet", 4, 0, "Spark").gameObject);
         Add(B + "AirBullet", () => Projectile("AirBullet", "EnemyBullet", 4, 2, "AirHit").gameObject);
         Add(B + "Missile", () =>
