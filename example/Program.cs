@@ -19,7 +19,7 @@ static class Program
         GameStart.Register();
         UnityPlayer.PrefsFile = prefs;
         SceneManager.LoadScene(0);
-        UnityPlayer.Step(0);
+        LoadFrames();
 
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -47,7 +47,7 @@ static class Program
                 int index;
                 if (int.TryParse(arg, out index)) SceneManager.LoadScene(index);
                 else SceneManager.LoadScene(arg);
-                UnityPlayer.Step(0);
+                LoadFrames();
                 break;
             case "run":
                 UnityPlayer.Run(float.Parse(arg, CultureInfo.InvariantCulture));
@@ -103,6 +103,13 @@ static class Program
                 break;
         }
         return true;
+    }
+
+    // The frame that loads the scene, then its first frame (Start runs), as the player shows it.
+    static void LoadFrames()
+    {
+        UnityPlayer.Step(0);
+        UnityPlayer.Step(0);
     }
 
     static KeyCode Key(string name)

@@ -16,7 +16,8 @@ public class GameMenuTests : TestGame
     static void Battle(int stage, int ev)
     {
         BattleResultData.InitEmptyResult();
-        Object.DontDestroyOnLoad(new GameObject("FireBase").AddComponent<FireBaseAllHelper>().gameObject);
+        if (FireBaseAllHelper.Instance == null)
+            Object.DontDestroyOnLoad(new GameObject("FireBase").AddComponent<FireBaseAllHelper>().gameObject);
         UnityEngine.Advertisements.Advertisement.Initialize("game");
         UserData.StageSelect = stage;
         UserData.EventSelect = ev;
@@ -131,6 +132,18 @@ public class GameMenuTests : TestGame
         Run(1);
         Assert.False(Find("Canvas/PauseMenu(Clone)/Foreground/btGetHP").activeSelf);
         Assert.Empty(UnityPlayer.Exceptions);
+    }
+
+    [Fact]
+    public void EscapePausesAgainInTheNextBattleAfterAResult()
+    {
+        Battle(1, 2);
+        Key(KeyCode.F);
+        Run(1);
+        Battle(1, 2);
+        Key(KeyCode.Escape);
+        Assert.Equal(0, Time.timeScale);
+        Assert.NotNull(UnityPlayer.Find("Canvas/PauseMenu(Clone)"));
     }
 
     [Theory]
