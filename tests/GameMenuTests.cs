@@ -110,19 +110,19 @@ public class GameMenuTests : TestGame
         int hp = Base.CurrentHP;
         Key(KeyCode.Escape);
         Run(1);
-        const string fg = "Canvas/PauseMenu(Clone)/Foreground/";
+        const string fg = "Canvas/PauseMenu(Clone)/Foreground";
         Assert.Equal(0, Time.timeScale);
-        Assert.Equal(0, Find(fg.TrimEnd('/')).transform.localPosition.y, 1);
+        Assert.Equal(0, Find(fg).transform.localPosition.y, 1);
 
-        Click(fg + "CBMusic");
-        Click(fg + "CBControl");
+        Click(fg + "/CBMusic");
+        Click(fg + "/CBControl");
         Assert.False(SoundController.Instance.bgmAudioSource.isPlaying);
         Assert.Contains("\"isBGM\":false", PlayerPrefs.GetString("u_setting"));
         Assert.Contains("\"isUsingTiltControl\":true", PlayerPrefs.GetString("data"));
 
-        Click(fg + "btGetHP");
+        Click(fg + "/btGetHP");
         Assert.Equal(hp + Base.TotalHP / 4, Base.CurrentHP);
-        Assert.False(Find(fg + "btGetHP").activeSelf);
+        Assert.False(Find(fg + "/btGetHP").activeSelf);
 
         Key(KeyCode.Escape);
         Run(1);
@@ -130,7 +130,7 @@ public class GameMenuTests : TestGame
         Assert.Equal(1, Time.timeScale);
         Key(KeyCode.Escape);
         Run(1);
-        Assert.False(Find("Canvas/PauseMenu(Clone)/Foreground/btGetHP").activeSelf);
+        Assert.False(Find(fg + "/btGetHP").activeSelf);
         Assert.Empty(UnityPlayer.Exceptions);
     }
 
