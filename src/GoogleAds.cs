@@ -93,8 +93,9 @@ public class GoogleAds : MonoBehaviour
                 rewardAction();
         };
 
-        // Both ads are requested up front because they take time to load before they can be shown.
         RequestBanner();
+
+        // Both ads are requested up front because they take time to load before they can be shown.
         RequestInterstitial();
         RequestRewardBasedVideo();
     }

@@ -63,7 +63,6 @@ public static class BattleScene
         cannon.casterIndicator = indicator;
         cannon.indicatorDiameter = 2.4f;
         cannon.timeToFill = 5;
-        cannon.OnIndicatorEndDrag = new UnityEvent();
         cannon.OnIndicatorEndDrag.AddListener(manager.CastAction);
         manager.cannonButton = cannon;
         gp.buttonCannon.SetActive(false);

@@ -146,7 +146,6 @@ public static class GameMenus
     static CheckBox Check(string name, Transform parent, float y)
     {
         var cb = Build.Panel(name, parent, new Vector2(0, y), new Vector2(40, 40)).gameObject.AddComponent<CheckBox>();
-        cb.OnClick = new UnityEvent();
         var bg = Build.Image("BgCheck", cb.transform, Vector2.zero, new Vector2(40, 40));
         Hidden(Build.Image("Tick", bg.transform, Vector2.zero, new Vector2(30, 30)));
         return cb;

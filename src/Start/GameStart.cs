@@ -25,7 +25,6 @@ public static class GameStart
         BattlePrefabs.Register();
         GameMenus.Register();
         TrainPrefabs.Register();
-        MenuPrefabs.Register();
     }
 }
 

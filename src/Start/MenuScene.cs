@@ -37,7 +37,6 @@ public static class MenuScene
 
         var canvas = B.Canvas("Canvas");
         var pm = canvas.gameObject.AddComponent<PageManager>();
-        pm.Pages = new List<BasePage>();
         var header = B.Panel("Header", canvas, new Vector2(0, 215), new Vector2(800, 50));
         pm.GoldText = B.Text("Gold", header, new Vector2(-300, 0), "0");
         pm.MoneyText = B.Text("Money", header, new Vector2(-100, 0), "0");
@@ -76,11 +75,10 @@ public static class MenuScene
         var events = pm.SelectEventPage = Page<SelectEventPage>(pm, "SelectEventPage");
         events.StageNameText = B.Text("StageName", events.transform, new Vector2(0, 150), "");
         var eventList = B.Panel("Content", events.transform, Vector2.zero, new Vector2(780, 200));
-        events.EventItems = new List<EventItem>();
         for (int i = 0; i < 6; i++)
         {
             var tile = B.Image("Event" + (i + 1), eventList, new Vector2(-325 + i * 130, 0), new Vector2(120, 160)).transform;
-            var e = Clickable<EventItem>(tile.gameObject);
+            var e = tile.gameObject.AddComponent<EventItem>();
             Set(e, "objLock", B.Image("Lock", tile, Vector2.zero, new Vector2(60, 60)).gameObject);
             Set(e, "star1", B.Image("Star1", tile, new Vector2(-35, -60), new Vector2(30, 30)));
             Set(e, "star2", B.Image("Star2", tile, new Vector2(0, -60), new Vector2(30, 30)));
@@ -107,7 +105,6 @@ public static class MenuScene
         upgrade.PriceText = B.Text("Price", buy.transform, new Vector2(0, -35), "");
 
         var store = Page<ItemStorePage>(pm, "ItemStorePage");
-        store.Items = new List<ItemBought>();
         k = 0;
         foreach (var type in new[] { ItemType.EN, ItemType.HP })
             foreach (int percent in new[] { 25, 50, 100 })
@@ -122,7 +119,6 @@ public static class MenuScene
             }
 
         var shop = pm.Shop = Page<ShopPage>(pm, "ShopPage");
-        shop.Coin_Infor = new List<ShopPage.CoinInfor>();
         int[] gold = { 20, 60, 150, 400 };
         UnityAction[] packs = { purchaser.BuyGold1, purchaser.BuyGold2, purchaser.BuyGold3, purchaser.BuyGold4,
             purchaser.BuySimpleStarter, purchaser.BuyProStarter, purchaser.BuyExpertStarter, purchaser.BuyInsHP, purchaser.BuyInsEN };
@@ -140,7 +136,7 @@ public static class MenuScene
         for (int i = 0; i < price.Length; i++)
         {
             var go = B.Image("Train" + (i + 1), train.transform, new Vector2(-240 + i * 160, 0), new Vector2(140, 100)).gameObject;
-            Clickable<ButtonBase>(go);
+            go.AddComponent<ButtonBase>();
             var level = go.AddComponent<ChooseTrainButton>();
             level.Level = i + 1;
             level.CoinToOpen = price[i];
@@ -205,14 +201,6 @@ public static class MenuScene
         pm.Pages.Add(page);
         if (pm.Pages.Count > 1) B.Button("Back", page.transform, new Vector2(-330, 180), "Back", pm.OnButtonBackClick);
         return page;
-    }
-
-    /// <summary>A ButtonBase (or one of its kinds) with its click event.</summary>
-    static T Clickable<T>(GameObject go) where T : ButtonBase
-    {
-        var b = go.AddComponent<T>();
-        b.OnClick = new UnityEvent();
-        return b;
     }
 
     /// <summary>Sets a private [SerializeField] field, as the inspector does.</summary>

@@ -74,7 +74,6 @@ public static class TrainScene
         cannon.timeToFill = LVDesign.MainCannonReloadTime[0];
         cannon.indicatorDiameter = 2;
         cannon.casterIndicator = indicator;
-        cannon.OnIndicatorEndDrag = new UnityEvent();
         cannon.OnIndicatorEndDrag.AddListener(manager.CastAction);
         cannon.gameObject.SetActive(false);
         manager.cannonButton = cannon;

@@ -7,18 +7,7 @@ public class AndroidNotificationManager
 {
     public class LocalNotification
     {
-        public readonly int Id;
-        public readonly string Title;
-        public readonly string Message;
-        public readonly int DelaySeconds;
-
-        internal LocalNotification(int id, string title, string message, int delaySeconds)
-        {
-            Id = id;
-            Title = title;
-            Message = message;
-            DelaySeconds = delaySeconds;
-        }
+        internal LocalNotification() { }
     }
 
     private readonly List<LocalNotification> scheduled = new List<LocalNotification>();
@@ -34,7 +23,7 @@ public class AndroidNotificationManager
     public int ScheduleLocalNotification(string title, string message, int seconds)
     {
         lastId++;
-        scheduled.Add(new LocalNotification(lastId, title, message, seconds));
+        scheduled.Add(new LocalNotification());
         Debug.Log("[Notifications] #" + lastId + " in " + seconds + " s: " + title + " - " + message);
         return lastId;
     }

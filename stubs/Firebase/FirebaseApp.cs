@@ -26,9 +26,6 @@ namespace Firebase
 
         public static FirebaseApp DefaultInstance { get; private set; } = new FirebaseApp();
 
-        /// <summary>The address given by SetEditorDatabaseUrl; recorded only.</summary>
-        public string EditorDatabaseUrl { get; internal set; }
-
         public static DependencyStatus CheckDependencies()
         {
             return DependencyStatus.Available;
@@ -45,9 +42,6 @@ namespace Firebase.Unity.Editor
 {
     public static class FirebaseEditorExtensions
     {
-        public static void SetEditorDatabaseUrl(this FirebaseApp app, string url)
-        {
-            app.EditorDatabaseUrl = url;
-        }
+        public static void SetEditorDatabaseUrl(this FirebaseApp app, string url) { Debug.Log("[Firebase] database url " + url); }
     }
 }

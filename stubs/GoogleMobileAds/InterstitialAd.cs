@@ -8,15 +8,8 @@ namespace GoogleMobileAds.Api
     {
         static InterstitialAd()
         {
-            UnityPlayer.Resetting += () =>
-            {
-                Latest = null;
-                ShowCount = 0;
-            };
+            UnityPlayer.Resetting += () => ShowCount = 0;
         }
-
-        /// <summary>The interstitial made last (for tests).</summary>
-        public static InterstitialAd Latest { get; private set; }
 
         /// <summary>How many interstitials have been shown (for tests).</summary>
         public static int ShowCount { get; private set; }
@@ -27,7 +20,6 @@ namespace GoogleMobileAds.Api
         public InterstitialAd(string adUnitId)
         {
             this.adUnitId = adUnitId;
-            Latest = this;
         }
 
         public event EventHandler<EventArgs> OnAdLoaded;

@@ -7,8 +7,8 @@ using UnityEngine;
 
 public enum LeanTweenType
 {
-    notUsed, linear, easeOutQuad, easeInQuad, easeInOutQuad, easeInQuart, easeOutQuart, easeInCirc,
-    easeOutCirc, easeInBack, easeOutBack, easeInOutBack
+    linear, easeOutQuad, easeInQuad, easeInOutQuad, easeInQuart, easeOutQuart, easeInCirc, easeOutCirc,
+    easeInBack, easeOutBack, easeInOutBack
 }
 
 public class LTDescr

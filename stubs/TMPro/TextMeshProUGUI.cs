@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+    public enum TextAlignmentOptions { TopLeft, TopRight }
 
     public class TextMeshProUGUI : UnityEngine.UI.MaskableGraphic
     {

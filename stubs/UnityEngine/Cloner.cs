@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static bool cloning;
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var source = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
@@ -44,8 +44,6 @@ namespace UnityEngine
                     parent.children.Add(t);
                 }
             }
-            if (position.HasValue) t.position = position.Value;
-            if (rotation.HasValue) t.rotation = rotation.Value;
             UnityPlayer.MakeLive(root);
             return original is GameObject ? root : (Object)map[original];
         }
@@ -110,6 +108,20 @@ namespace UnityEngine
             var result = Activator.CreateInstance(type, true);
             CopyFields(value, result, map);
             return result;
+        }
+
+        /// <summary>As Unity's serialiser does for a new component: serialised fields left null get an
+        /// empty value (string, list, array, event or serialisable class).</summary>
+        internal static void InitSerialized(object component)
+        {
+            foreach (var f in SerializedFields(component.GetType()))
+            {
+                var t = f.FieldType;
+                if (f.GetValue(component) != null || typeof(Object).IsAssignableFrom(t)) continue;
+                if (t == typeof(string)) f.SetValue(component, string.Empty);
+                else if (t.IsArray) f.SetValue(component, Array.CreateInstance(t.GetElementType(), 0));
+                else if (!t.IsValueType) f.SetValue(component, Activator.CreateInstance(t, true));
+            }
         }
 
         /// <summary>The fields Unity serialises: public or [SerializeField], not static, readonly or

@@ -23,16 +23,6 @@ namespace UnityEngine.Events
             (UnityPlayer.Building ? persistent : runtime).Add(call);
         }
 
-        protected void Remove(Delegate call)
-        {
-            persistent.Remove(call);
-            runtime.Remove(call);
-        }
-
-        public void RemoveAllListeners() { runtime.Clear(); }
-
-        public int GetPersistentEventCount() { return persistent.Count; }
-
         protected IEnumerable<Delegate> Calls() { return persistent.Concat(runtime).ToList(); }
 
         internal UnityEventBase CloneFor(Dictionary<object, object> map)
@@ -54,8 +44,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) { Add(call); }
 
-        public void RemoveListener(UnityAction call) { Remove(call); }
-
         public void Invoke()
         {
             foreach (UnityAction call in Calls()) call();
@@ -66,8 +54,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 
         public void Invoke(T0 arg0)
         {

@@ -33,8 +33,6 @@ namespace UnityEngine
 
         public Transform transform { get { return (Transform)components[0]; } }
 
-        public GameObject gameObject { get { return this; } }
-
         public string tag
         {
             get { return tagValue; }
@@ -82,6 +80,7 @@ namespace UnityEngine
                 || typeof(UI.ScrollRect).IsAssignableFrom(type) || typeof(CanvasGroup).IsAssignableFrom(type))
                 if (!(transform is RectTransform)) ReplaceTransform();
             var c = (Component)Activator.CreateInstance(type, true);
+            Cloner.InitSerialized(c);
             c.gameObjectValue = this;
             components.Add(c);
             UnityPlayer.ComponentAdded(c);
@@ -152,11 +151,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-
-        public static GameObject Find(string name)
-        {
-            return UnityPlayer.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
     }
 
     public class Component : Object
@@ -183,13 +177,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
-
-        public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
-
         public T GetComponentInChildren<T>() { return gameObjectValue.GetComponentInChildren<T>(false); }
-
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectValue.GetComponentInChildren<T>(includeInactive); }
 
         public T[] GetComponentsInChildren<T>() { return gameObjectValue.GetComponentsInChildren<T>(false); }
 

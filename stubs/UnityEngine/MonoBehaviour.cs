@@ -1,5 +1,5 @@
 // Stand-in for Unity's MonoBehaviour: coroutines (StartCoroutine by enumerator or name, StopCoroutine,
-// nested enumerators, WaitForSeconds on scaled time, WaitForEndOfFrame) and Invoke/InvokeRepeating.
+// nested enumerators, WaitForSeconds on scaled time, WaitForEndOfFrame) and InvokeRepeating.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -48,27 +48,9 @@ namespace UnityEngine
                 if (c.owner == this && c.methodName == methodName && !c.isInvoke) c.Stop();
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            if (routine == null) return;
-            foreach (var c in UnityPlayer.coroutines.ToList())
-                if (c.owner == this && c.root == routine) c.Stop();
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
             if (routine != null && routine.owner == this) routine.Stop();
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (var c in UnityPlayer.coroutines.ToList())
-                if (c.owner == this && !c.isInvoke) c.Stop();
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            InvokeRepeating(methodName, time, -1f);
         }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -94,23 +76,6 @@ namespace UnityEngine
                 if (repeatRate < 0) yield break;
                 yield return new WaitForSeconds(repeatRate);
             }
-        }
-
-        public void CancelInvoke()
-        {
-            foreach (var c in UnityPlayer.coroutines.ToList())
-                if (c.owner == this && c.isInvoke) c.Stop();
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            foreach (var c in UnityPlayer.coroutines.ToList())
-                if (c.owner == this && c.isInvoke && c.methodName == methodName) c.Stop();
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return UnityPlayer.coroutines.Any(c => c.owner == this && c.isInvoke && c.methodName == methodName);
         }
 
         public static void print(object message) { Debug.Log(message); }
@@ -140,7 +105,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         internal readonly string methodName;
         internal bool isInvoke;
         internal bool done;
@@ -153,7 +117,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
         {
             this.owner = owner;
-            this.root = root;
             this.methodName = methodName;
             stack.Push(root);
         }

@@ -18,8 +18,6 @@ namespace UnityEngine
             set { m_Mask = value; }
         }
 
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-
         public static implicit operator LayerMask(int mask) { return new LayerMask { m_Mask = mask }; }
 
         public static int NameToLayer(string layerName) { return Array.IndexOf(layerNames, layerName); }
@@ -76,8 +74,6 @@ namespace UnityEngine
             float a = Angle, c = Mathf.Cos(a), s = Mathf.Sin(a);
             return new Vector2(d.x * c - d.y * s, d.x * s + d.y * c);
         }
-
-        public bool OverlapPoint(Vector2 point) { return Physics2D.Distance(this, point) <= 0; }
     }
 
     public class CircleCollider2D : Collider2D
@@ -116,12 +112,9 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
 
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D
@@ -151,8 +144,6 @@ namespace UnityEngine
                 ignoredLayerPairs.Remove(key2);
             }
         }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayerPairs.Contains(layer1 * 32 + layer2); }
 
         static IEnumerable<Collider2D> Candidates(int layerMask)
         {
@@ -266,7 +257,7 @@ namespace UnityEngine
             foreach (var c in Candidates(layerMask))
             {
                 float t = Cast(c, origin, dir, radius);
-                if (t >= 0 && t <= distance) hits.Add(new RaycastHit2D { collider = c, distance = t, point = origin + dir * t });
+                if (t >= 0 && t <= distance) hits.Add(new RaycastHit2D { collider = c, distance = t });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
@@ -274,11 +265,6 @@ namespace UnityEngine
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return CastAll(origin, 0, direction, distance, layerMask);
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return CastAll(origin, 0, direction, distance, layerMask).FirstOrDefault();
         }
 
         public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)

@@ -9,32 +9,20 @@ namespace UnityEngine
 {
     public class Texture2D : Object
     {
-        [SerializeField] int m_Width, m_Height;
-
-        public Texture2D(int width, int height)
-        {
-            m_Width = width;
-            m_Height = height;
-        }
-
-        public int width { get { return m_Width; } }
-        public int height { get { return m_Height; } }
+        public Texture2D(int width, int height) { }
     }
 
     public sealed class Sprite : Object
     {
-        [SerializeField] Texture2D m_Texture;
         [SerializeField] Rect m_Rect;
         [SerializeField] float m_PixelsPerUnit = 100;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100)
         {
-            return new Sprite { m_Texture = texture, m_Rect = rect, m_PixelsPerUnit = pixelsPerUnit };
+            return new Sprite { m_Rect = rect, m_PixelsPerUnit = pixelsPerUnit };
         }
 
-        public Texture2D texture { get { return m_Texture; } }
         public Rect rect { get { return m_Rect; } }
-        public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
 
         public Bounds bounds
         {
@@ -44,15 +32,8 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField] bool m_Enabled = true;
         public int sortingOrder;
         public string sortingLayerName = "Default";
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
     }
 
     public class SpriteRenderer : Renderer
@@ -91,7 +72,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
         bool playing;
         float oneShotEnd;
 
@@ -118,7 +98,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
 
         public static Camera main
@@ -128,9 +107,6 @@ namespace UnityEngine
                 return UnityPlayer.cameras.FirstOrDefault(c => !c.destroyed && c.isActiveAndEnabled && c.CompareTag("MainCamera"));
             }
         }
-
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
 
         float UnitsPerPixel { get { return orthographicSize / (Screen.height / 2f); } }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount { get; internal set; }
@@ -38,24 +37,14 @@ namespace UnityEngine
         UpArrow, DownArrow, RightArrow, LeftArrow, Mouse0, Mouse1
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public int fingerId;
-        public Vector2 position;
-        public Vector2 deltaPosition;
-        public TouchPhase phase;
-    }
+    public struct Touch { }
 
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> pendingDown = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> pendingUp = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> frameHeld = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
@@ -63,9 +52,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKey(KeyCode key) { return frameHeld.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
 
         internal static void Press(KeyCode key)
         {
@@ -76,39 +62,31 @@ namespace UnityEngine
         internal static void Hold(KeyCode key, bool isDown)
         {
             if (isDown && held.Add(key)) pendingDown.Add(key);
-            if (!isDown && held.Remove(key)) pendingUp.Add(key);
+            if (!isDown) held.Remove(key);
         }
 
         internal static void BeginFrame()
         {
             down.Clear();
             down.UnionWith(pendingDown);
-            up.Clear();
-            up.UnionWith(pendingUp);
             frameHeld.Clear();
             frameHeld.UnionWith(held);
             frameHeld.UnionWith(pressed);
             pendingDown.Clear();
-            pendingUp.Clear();
         }
 
         internal static void EndFrame()
         {
-            foreach (var k in pressed)
-                if (!held.Contains(k)) pendingUp.Add(k);
             pressed.Clear();
             down.Clear();
-            up.Clear();
         }
 
         internal static void ResetState()
         {
             held.Clear();
             pendingDown.Clear();
-            pendingUp.Clear();
             pressed.Clear();
             down.Clear();
-            up.Clear();
             frameHeld.Clear();
             mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
             acceleration = new Vector3(0, 0, -1);
@@ -128,7 +106,7 @@ namespace UnityEngine
         public static int sleepTimeout = SleepTimeout.SystemSetting;
     }
 
-    public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android }
 
     public static class Application
     {
@@ -138,8 +116,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
 
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-
-        public static bool isPlaying { get { return true; } }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 
@@ -156,7 +132,7 @@ namespace UnityEngine
         public static string deviceUniqueIdentifier { get { return "headless-device-0001"; } }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -196,7 +172,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { values[key] = value; Changed(); }
-        public static void SetFloat(string key, float value) { values[key] = value; Changed(); }
         public static void SetString(string key, string value) { values[key] = value; Changed(); }
 
         public static int GetInt(string key, int defaultValue = 0)
@@ -205,25 +180,13 @@ namespace UnityEngine
             return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0)
-        {
-            object v;
-            return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             object v;
             return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
         }
 
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-
-        public static void DeleteKey(string key) { values.Remove(key); Changed(); }
-
         public static void DeleteAll() { values.Clear(); Changed(); }
-
-        public static void Save() { Changed(); }
     }
 
     public static class JsonUtility
@@ -234,12 +197,10 @@ namespace UnityEngine
             ObjectCreationHandling = ObjectCreationHandling.Replace,
         };
 
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null) return string.Empty;
-            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
+            return JsonConvert.SerializeObject(obj, Formatting.None, settings);
         }
 
         public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
@@ -248,11 +209,6 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(json)) return null;
             return JsonConvert.DeserializeObject(json, type, settings);
-        }
-
-        public static void FromJsonOverwrite(string json, object target)
-        {
-            if (!string.IsNullOrEmpty(json)) JsonConvert.PopulateObject(json, target, settings);
         }
 
         // Unity's rules: public fields and [SerializeField] private ones, no properties.
@@ -289,28 +245,15 @@ namespace UnityEngine
         public TextAsset(string text) { m_Text = text; }
 
         public string text { get { return m_Text; } }
-
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_Text ?? string.Empty); } }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex;
-        public string name;
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(int sceneBuildIndex) { UnityPlayer.RequestScene(sceneBuildIndex); }
 
         public static void LoadScene(string sceneName) { UnityPlayer.RequestScene(sceneName); }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene { buildIndex = UnityPlayer.SceneIndex, name = UnityPlayer.SceneName(UnityPlayer.SceneIndex) };
-        }
     }
 }

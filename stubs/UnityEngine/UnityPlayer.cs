@@ -234,7 +234,7 @@ namespace UnityEngine
             }
             Vector2 pos = at ?? ScreenPosition(target);
             Input.mousePosition = pos;
-            return new PointerEventData(null) { position = pos, pressPosition = pos, pointerId = 0 };
+            return new PointerEventData(null) { position = pos, pointerId = 0 };
         }
 
         static Vector2 ScreenPosition(GameObject go)
@@ -281,11 +281,6 @@ namespace UnityEngine
             return null;
         }
 
-        internal static IEnumerable<GameObject> LiveObjects()
-        {
-            return liveObjects.Where(g => !g.destroyed);
-        }
-
         internal static IEnumerable<Object> FindObjectsOfType(Type type)
         {
             foreach (var go in liveObjects.ToList())
@@ -325,11 +320,6 @@ namespace UnityEngine
         internal static void RequestScene(string name)
         {
             RequestScene(scenes.FindIndex(s => s.Key == name));
-        }
-
-        internal static string SceneName(int index)
-        {
-            return index >= 0 && index < scenes.Count ? scenes[index].Key : string.Empty;
         }
 
         static void ApplySceneLoad()
@@ -470,7 +460,6 @@ namespace UnityEngine
         {
             if (t <= 0)
             {
-                obj.pendingDestroy = true;
                 destroyQueue.Add(obj);
             }
             else delayedDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));

@@ -5,7 +5,6 @@ namespace UnityEngine.Purchasing
 {
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable
     }
 
     // The stand-in only ever declines payment.
@@ -16,8 +15,7 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public class PurchaseEventArgs
