@@ -33,13 +33,6 @@ public class BloodedGameObject : MonoBehaviour, ICanGetHit {
     /// Clearing the flag on enable lets a pooled object be destroyed again after reuse.
     /// </summary>
     protected virtual void OnEnable() {
-        // A destroyed object back from the pool comes back whole and hittable (its destroy
-        // disabled its collider).
-        if (this.isDestroyed) {
-            this.CurrentHP = this.TotalHP;
-            var col = GetComponent<Collider2D>();
-            if (col != null) col.enabled = true;
-        }
         this.isDestroyed = false;
     }
 

@@ -16,8 +16,8 @@ public class Explosion : MonoBehaviour
         spriteAnimator = GetComponent<SpriteAnimator>();
     }   
 
-    // Runs on every enable (was Start): pooled blasts are reused and must hurt each time.
-    void Blast()
+    // Use this for initialization
+    void Start()
     {
         // Sound, rotation and damage wait for the delay so the hit matches the animation.
         LeanTween.delayedCall(delay, () =>
@@ -74,6 +74,5 @@ public class Explosion : MonoBehaviour
     {
         // Set on every enable because pooled blasts are reused.
         spriteAnimator.autoRecycle = true;
-        Blast();
     }
 }

@@ -160,19 +160,14 @@ public class BattleTests : TestGame
         Run(5.5f);
         Assert.Equal(1, button.GetComponent<Image>().fillAmount);
 
-        // Twice: the second blast comes from the pool and must hurt as well.
-        for (int shot = 1; shot <= 2; shot++)
-        {
-            var target = Units("Soldier").OrderBy(t => t.position.magnitude).First();
-            UnityPlayer.Drag(button, Camera.main.WorldToScreenPoint(target.position));
-            Assert.True(((Vector2)(target.position - Manager.CasterIndicator.transform.position)).magnitude < 0.01f);
-            Assert.False(Manager.CasterIndicator.gameObject.activeSelf);
-            Assert.Equal(10000 - 1000 * shot, Manager.CurrentEnergy);
-            Assert.Equal(0, button.GetComponent<BaseItemButton>().FillAmout);
-            Run(1.5f);
-            Assert.False(Game.ListTransformAttackers.Contains(target));
-            Run(4);
-        }
+        var target = Units("Soldier").OrderBy(t => t.position.magnitude).First();
+        UnityPlayer.Drag(button, Camera.main.WorldToScreenPoint(target.position));
+        Assert.True(((Vector2)(target.position - Manager.CasterIndicator.transform.position)).magnitude < 0.01f);
+        Assert.False(Manager.CasterIndicator.gameObject.activeSelf);
+        Assert.Equal(9000, Manager.CurrentEnergy);
+        Assert.Equal(0, button.GetComponent<BaseItemButton>().FillAmout);
+        Run(1.5f);
+        Assert.False(Game.ListTransformAttackers.Contains(target));
     }
 
     [Fact]
@@ -271,17 +266,5 @@ public class BattleTests : TestGame
         Run(1.6f);
         Assert.False(Game.ListTransformAttackers.Contains(ship));
         Assert.Equal(50, Game.totalMoneyReward);
-    }
-
-    [Fact]
-    public void ASoldierBackFromThePoolCanBeHitAgain()
-    {
-        Battle(null, 1.2f);
-        var soldier = Units("Soldier")[0].GetComponent<Soldier>();
-        soldier.ApplyDamage(1000);
-        Run(2);
-        Assert.True(Game.ListTransformAttackers.Contains(soldier.transform), "the same soldier, spawned again");
-        Assert.Equal(100, soldier.CurrentHP);
-        Assert.True(soldier.GetComponent<Collider2D>().enabled);
     }
 }

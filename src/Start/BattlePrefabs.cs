@@ -58,7 +58,7 @@ public static class BattlePrefabs
         Add(B + "BreakEffect", () =>
         {
             var be = Sprite(new GameObject("BreakEffect")).gameObject.AddComponent<BreakEffect>();
-            be.listSprite = new List<Sprite> { global::Build.Blank("break1"), global::Build.Blank("break2") };
+            be.listSprite = new List<Sprite> { Build.Blank("break1"), Build.Blank("break2") };
             return be.gameObject;
         });
 
@@ -71,8 +71,6 @@ public static class BattlePrefabs
         });
         Add(B + "Shell", () => Projectile("Shell", "Bullet", 6, 0, "ShellBlast").gameObject);
         Add(B + "EnemyBullet", () => Projectile("EnemyBullet", "EnemyBullet", 4, 2, "Spark").gameObject);
-        // Turrets set their shells' damage; the soldiers' pooled bullets must not share them.
-        Add(B + "GunBullet", () => Projectile("GunBullet", "EnemyBullet", 4, 0, "Spark").gameObject);
         Add(B + "AirBullet", () => Projectile("AirBullet", "EnemyBullet", 4, 2, "AirHit").gameObject);
         Add(B + "Missile", () =>
         {
@@ -99,13 +97,13 @@ public static class BattlePrefabs
     static SpriteRenderer Sprite(GameObject go)
     {
         var sr = go.GetComponent<SpriteRenderer>() ?? go.AddComponent<SpriteRenderer>();
-        sr.sprite = global::Build.Blank(go.name);
+        sr.sprite = Build.Blank(go.name);
         return sr;
     }
 
     static GameObject Child(string name, GameObject parent, Vector3 localPosition)
     {
-        var go = global::Build.Child(name, parent.transform);
+        var go = Build.Child(name, parent.transform);
         go.transform.localPosition = localPosition;
         return go;
     }
@@ -127,7 +125,7 @@ public static class BattlePrefabs
         var go = new GameObject(name);
         Sprite(go);
         var a = go.AddComponent<SpriteAnimator>();
-        a.listSprite = new List<Sprite> { global::Build.Blank(name + "1"), global::Build.Blank(name + "2") };
+        a.listSprite = new List<Sprite> { Build.Blank(name + "1"), Build.Blank(name + "2") };
         a.fps = 10;
         a.loopTimes = 1;
         a.autoRecycle = true;
@@ -175,7 +173,7 @@ public static class BattlePrefabs
     static GameObject AutoGun(string name, string projectile, string scan, bool follow)
     {
         var root = new GameObject(name);
-        var g = Sprite(global::Build.Child("Gun", root.transform)).gameObject.AddComponent<BaseGunAuto>();
+        var g = Sprite(Build.Child("Gun", root.transform)).gameObject.AddComponent<BaseGunAuto>();
         g.projectTile = P(projectile);
         g.isUnFollowMouse = true;
         g.listProjectilePositionsSpawn = new List<Vector3>();
@@ -195,11 +193,11 @@ public static class BattlePrefabs
         var box = go.AddComponent<BoxCollider2D>();
         box.isTrigger = true;
         box.offset = new Vector2(0, 0.5f);
-        var lockGO = global::Build.Child("LockTarget", go.transform);
+        var lockGO = Build.Child("LockTarget", go.transform);
         lockGO.SetActive(false);
         var lt = lockGO.AddComponent<LockTargetIndicator>();
-        lt.rotateIndicator = Sprite(global::Build.Child("Rotate", lockGO.transform)).gameObject;
-        lt.lockIndicator = Sprite(global::Build.Child("Lock", lockGO.transform)).gameObject;
+        lt.rotateIndicator = Sprite(Build.Child("Rotate", lockGO.transform)).gameObject;
+        lt.lockIndicator = Sprite(Build.Child("Lock", lockGO.transform)).gameObject;
         go.AddComponent<AirCraftScaner>().lockTargetIndicator = lockGO;
         return go;
     }
@@ -207,7 +205,7 @@ public static class BattlePrefabs
     static GameObject BloodBar()
     {
         var bar = new GameObject("BloodBar").AddComponent<BloodBar>();
-        bar.mBar = Sprite(global::Build.Child("mBar", bar.transform)).transform;
+        bar.mBar = Sprite(Build.Child("mBar", bar.transform)).transform;
         return bar.gameObject;
     }
 
@@ -222,7 +220,7 @@ public static class BattlePrefabs
         r.gridSize = 1;
         r.tolerance = 0.2f;
         var deco = Sprite(new GameObject("Bush")).gameObject.AddComponent<SingleRandomDeco>();
-        deco.listSprites = new List<Sprite> { global::Build.Blank("bush1"), global::Build.Blank("bush2") };
+        deco.listSprites = new List<Sprite> { Build.Blank("bush1"), Build.Blank("bush2") };
         deco.randomRotation = true;
         r.listDecoes = new List<GameObject> { deco.gameObject };
         return root;
@@ -240,7 +238,7 @@ public static class BattlePrefabs
         Sprite(Child("top", bridgeGO, new Vector3(0, 0.5f, 0)));
         Sprite(Child("bottom", bridgeGO, new Vector3(0, -0.5f, 0)));
         Sprite(Child("mid", bridgeGO, Vector3.zero));
-        bridge.destroySprite = global::Build.Blank("bridgeBroken");
+        bridge.destroySprite = Build.Blank("bridgeBroken");
         bridge.breakEffect = P("BreakEffect");
         Obstacle(root, "Barrel", "Barrel", new Vector3(2.5f, 1.2f, 0), 100, P("BarrelBlast"));
         Obstacle(root, "Crate", "Wood", new Vector3(-2.5f, -1.2f, 0), 150, P("Fire"));
@@ -267,7 +265,7 @@ public static class BattlePrefabs
     static GameObject Spawner()
     {
         var root = new GameObject("ASLV");
-        var sp = global::Build.Child("AttackerSpawner", root.transform).AddComponent<AttackerSpawner>();
+        var sp = Build.Child("AttackerSpawner", root.transform).AddComponent<AttackerSpawner>();
         sp.listSpawnEntity = new List<SpawnEnity>
         {
             Entry(1, 3, 2, "Soldier", -6, 3.5f),
@@ -301,7 +299,7 @@ public static class BattlePrefabs
         var go = Body("Soldier", "Attacker", 0.15f, false);
         go.AddComponent<SoliderLerp>().speed = 0.5f;
         var anim = go.AddComponent<SpriteAnimator>();
-        anim.listSprite = new List<Sprite> { global::Build.Blank("walk1"), global::Build.Blank("walk2") };
+        anim.listSprite = new List<Sprite> { Build.Blank("walk1"), Build.Blank("walk2") };
         anim.fps = 8;
         var s = Unit<Soldier>(go, 100, 4, AchievementType.Soldier);
         s.shotInterval = 2;
@@ -314,14 +312,14 @@ public static class BattlePrefabs
     }
 
     /// <summary>A turret that shoots at the base: straight guns need a shot effect without an
-    /// animator (it grows, then the shell leaves).</summary>
-    static T Turret<T>(GameObject parent, string name, Vector3 pos, float range, int dam) where T : Gun
+    /// animator (it grows, then the shell leaves). Only a tank gives its guns their main target.</summary>
+    static T Turret<T>(GameObject parent, string name, Vector3 pos, float range, int dam, bool onlyMainTarget) where T : Gun
     {
         var g = Sprite(Child(name, parent, pos)).gameObject.AddComponent<T>();
         g.listProjectilePositionsSpawn = new List<Vector3> { new Vector3(0, 0.3f, 0) };
-        g.projectTile = P("GunBullet");
+        g.projectTile = P("EnemyBullet");
         g.shotEffect = P("Flash");
-        g.shotOnlyMainTarget = true;
+        g.shotOnlyMainTarget = onlyMainTarget;
         g.range = range;
         g.scanInterval = 2;
         g.ScanLayer = LayerMask.GetMask("Base");
@@ -334,10 +332,10 @@ public static class BattlePrefabs
         var go = Body("Tank", "Attacker", 0.35f, false);
         go.AddComponent<AILerp>().speed = 0.3f;
         var t = Unit<Tank>(go, 800, 20, AchievementType.Tank);
-        t.getHitSpriteBody = global::Build.Blank("tankHit");
-        t.destroySpriteBody = global::Build.Blank("tankBroken");
+        t.getHitSpriteBody = Build.Blank("tankHit");
+        t.destroySpriteBody = Build.Blank("tankBroken");
         t.destroyEffect = P("Fire");
-        Turret<Gun>(go, "Gun", Vector3.zero, 4, 20);
+        Turret<Gun>(go, "Gun", Vector3.zero, 4, 20, true);
         return go;
     }
 
@@ -350,8 +348,8 @@ public static class BattlePrefabs
         t.damExplode = 200;
         t.soldierGameObject = P("Soldier");
         t.destroyEffect = P("TruckBlast");
-        t.getHitSprite = global::Build.Blank("truckHit");
-        t.destroySpriteBody = global::Build.Blank("truckBroken");
+        t.getHitSprite = Build.Blank("truckHit");
+        t.destroySpriteBody = Build.Blank("truckBroken");
         return go;
     }
 
@@ -363,7 +361,7 @@ public static class BattlePrefabs
         a.movingSpeed = 1.5f;
         a.turnAngSpeed = 1.5f;
         a.layerScan = LayerMask.GetMask("Base");
-        a.getHitSpriteBody = global::Build.Blank("airHit");
+        a.getHitSpriteBody = Build.Blank("airHit");
         a.destroyEffect = P("Fire");
         var gun = Child("Gun", go, new Vector3(0, 0.3f, 0)).AddComponent<AirCraftGun>();
         gun.projectile = P("AirBullet");
@@ -385,7 +383,7 @@ public static class BattlePrefabs
         ship.turnAngSpeed = 1;
         ship.layerMask = LayerMask.GetMask("Water");
         ship.ripple = Sprite(Child("Ripple", go, Vector3.zero)).gameObject;
-        ship.destroySpriteBody = global::Build.Blank("shipBroken");
+        ship.destroySpriteBody = Build.Blank("shipBroken");
         ship.destroyEffect = P("Fire");
         go.AddComponent<BHReward>().money = 50;
         var sw = go.AddComponent<ShipGunSwitch>();
@@ -393,7 +391,7 @@ public static class BattlePrefabs
         sw.groupMembersSplit = new List<int> { 1, 1 };
         for (int i = 0; i < 2; i++)
         {
-            var g = Turret<GunBlooded>(go, "Gun" + i, new Vector3(0, 0.4f - 0.8f * i, 0), 6, 10);
+            var g = Turret<GunBlooded>(go, "Gun" + i, new Vector3(0, 0.4f - 0.8f * i, 0), 6, 10, false);
             g.gameObject.layer = Layer("Attacker");
             g.gameObject.AddComponent<CircleCollider2D>().radius = 0.25f;
             g.TotalHP = g.CurrentHP = 300;

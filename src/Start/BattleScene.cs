@@ -11,15 +11,15 @@ using X_UniTMX;
 /// </summary>
 public static class BattleScene
 {
-    public static void Build()
+    public static void Create()
     {
-        global::Build.MainCamera(Vector3.zero);
+        Build.MainCamera(Vector3.zero);
         new GameObject("GameManager").AddComponent<GameManager>();
         new GameObject("AstarPath").AddComponent<AstarPath>();
         Sounds.Controller();
         new GameObject("GameObjectLoader").AddComponent<GameObjectLoader>();
         var stage = new GameObject("StageLoader").AddComponent<StageLoader>();
-        global::Build.Child("TiledMap", stage.transform).AddComponent<TiledMapComponent>().MapTMXPath = "GameMaps/Maps/";
+        Build.Child("TiledMap", stage.transform).AddComponent<TiledMapComponent>().MapTMXPath = "GameMaps/Maps/";
 
         // The base: the units' scans and the trucks look for its collider, tagged MainTarget.
         var baseGO = new GameObject("Base");
@@ -31,11 +31,11 @@ public static class BattleScene
         var manager = baseGO.AddComponent<DefendBaseManager>();
         var level = baseGO.AddComponent<DefendBaseLevel>();
         level.isShowBloodBar = false;
-        level.funPosGO = global::Build.Child("FunPos", baseGO.transform).transform;
+        level.funPosGO = Build.Child("FunPos", baseGO.transform).transform;
         level.destroyEffect = Resources.Load<GameObject>("Prefabs/Battle/BaseExplosion");
 
         // Active from the start so that its Start has run before the first drag sizes it.
-        var indicator = global::Build.SpriteChild("CasterIndicator", null, Vector3.zero).gameObject.AddComponent<CasterIndicator>();
+        var indicator = Build.SpriteChild("CasterIndicator", null, Vector3.zero).gameObject.AddComponent<CasterIndicator>();
         manager.CasterIndicator = indicator;
 
         var finder = new GameObject("TargetFinder").AddComponent<TargetFinder>();
@@ -44,13 +44,13 @@ public static class BattleScene
         finder.targetIndicatorPrefabs = Resources.Load<GameObject>("Prefabs/Battle/TargetIndicator");
 
         // The controls, under a child of the canvas: menus open under the controller's parent.
-        var canvas = global::Build.Canvas("Canvas");
-        var menu = global::Build.Panel("GamePlayMenu", canvas, Vector2.zero, new Vector2(Screen.width, Screen.height));
+        var canvas = Build.Canvas("Canvas");
+        var menu = Build.Panel("GamePlayMenu", canvas, Vector2.zero, new Vector2(Screen.width, Screen.height));
         var gp = menu.gameObject.AddComponent<GamePlayMenuController>();
         gp.HPBar = Bar("HPBar", menu, new Vector2(-363, 210));
         gp.EnergyBar = Bar("EnergyBar", menu, new Vector2(363, 210));
-        gp.BLCorner = global::Build.Panel("BLCorner", menu, new Vector2(-415, -252), new Vector2(30, 24));
-        gp.BRCorner = global::Build.Panel("BRCorner", menu, new Vector2(415, -252), new Vector2(30, 24));
+        gp.BLCorner = Build.Panel("BLCorner", menu, new Vector2(-415, -252), new Vector2(30, 24));
+        gp.BRCorner = Build.Panel("BRCorner", menu, new Vector2(415, -252), new Vector2(30, 24));
 
         gp.buttonMainGun = Control("MainGunButton", menu, new Vector2(330, -170), 90);
         On(gp.buttonMainGun, EventTriggerType.PointerDown, manager.StartMainShot);
@@ -72,24 +72,24 @@ public static class BattleScene
         On(gp.buttonMissile, EventTriggerType.PointerUp, manager.DeactiveScan);
         gp.buttonMissile.SetActive(false);
 
-        var rotate = global::Build.Panel("RotateControl", menu, new Vector2(-200, -190), new Vector2(300, 60));
+        var rotate = Build.Panel("RotateControl", menu, new Vector2(-200, -190), new Vector2(300, 60));
         var rc = rotate.gameObject.AddComponent<RotateController>();
-        rc.bgRecTransform = global::Build.Image("Background", rotate, Vector2.zero, new Vector2(300, 40)).rectTransform;
+        rc.bgRecTransform = Build.Image("Background", rotate, Vector2.zero, new Vector2(300, 40)).rectTransform;
         var knob = Control("Knob", rotate, Vector2.zero, 60);
         rc.controllerTransform = (RectTransform)knob.transform;
         On(knob, EventTriggerType.PointerUp, rc.OnPointerUp);
         gp.rotateControlGO = rotate.gameObject;
 
-        gp.pauseButton = global::Build.Button("PauseButton", menu, new Vector2(-370, 210), "II", gp.OnPause).gameObject;
+        gp.pauseButton = Build.Button("PauseButton", menu, new Vector2(-370, 210), "II", gp.OnPause).gameObject;
 
         GameMenus.AddTutorialLoader(menu.gameObject);
     }
 
     static UIBar Bar(string name, Transform parent, Vector2 position)
     {
-        var rt = global::Build.Panel(name, parent, position, new Vector2(120, 20));
+        var rt = Build.Panel(name, parent, position, new Vector2(120, 20));
         var bar = rt.gameObject.AddComponent<UIBar>();
-        var fg = global::Build.Image("Fg", rt, Vector2.zero, new Vector2(120, 20));
+        var fg = Build.Image("Fg", rt, Vector2.zero, new Vector2(120, 20));
         fg.type = Image.Type.Filled;
         fg.fillAmount = 0;
         bar.fgBar = fg.rectTransform;
@@ -98,7 +98,7 @@ public static class BattleScene
 
     static GameObject Control(string name, Transform parent, Vector2 position, float size)
     {
-        var go = global::Build.Image(name, parent, position, new Vector2(size, size)).gameObject;
+        var go = Build.Image(name, parent, position, new Vector2(size, size)).gameObject;
         go.AddComponent<EventTrigger>();
         return go;
     }

@@ -21,8 +21,8 @@ public static class GameMenus
         UnityPlayer.AddResource("Menu/Tutorial", TutorialPrefab);
     }
 
-    /// <summary>Called by BattleScene.Build with the GamePlayMenuController's object: adds the
-    /// battle's TutorialLoader (issue 9) when this battle shows one of its once-only tutorials,
+    /// <summary>Called by BattleScene.Create with the GamePlayMenuController's object: adds the
+    /// battle's TutorialLoader when this battle shows one of its once-only tutorials,
     /// its state naming that tutorial (so its top-up loop runs only then). The first play's rotate
     /// tutorial gets its own loader from ConversationMNG.</summary>
     public static void AddTutorialLoader(GameObject menuController)

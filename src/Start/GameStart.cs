@@ -17,9 +17,9 @@ public static class GameStart
         UnityPlayer.SetLayers(Layers.Names);
         Layers.SetCollisions();
 
-        UnityPlayer.AddScene("Menu", MenuScene.Build);
-        UnityPlayer.AddScene("TestScene", BattleScene.Build);
-        UnityPlayer.AddScene("AidTrain", TrainScene.Build);
+        UnityPlayer.AddScene("Menu", MenuScene.Create);
+        UnityPlayer.AddScene("TestScene", BattleScene.Create);
+        UnityPlayer.AddScene("AidTrain", TrainScene.Create);
 
         Sounds.Register();
         BattlePrefabs.Register();

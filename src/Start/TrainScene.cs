@@ -10,7 +10,7 @@ using System.Collections.Generic;
 /// </summary>
 public static class TrainScene
 {
-    public static void Build()
+    public static void Create()
     {
         // Made first so their Start runs before the train's, which plays the main gun's sound.
         Sounds.Controller();
@@ -20,7 +20,7 @@ public static class TrainScene
         var train = new GameObject("Train");
         train.tag = "MainTarget";
         train.layer = Layers.Base;
-        train.AddComponent<SpriteRenderer>().sprite = global::Build.Blank("Train");
+        train.AddComponent<SpriteRenderer>().sprite = Build.Blank("Train");
         train.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
         var manager = train.AddComponent<TrainManager>();
         manager.speed = 0.3f;
@@ -33,17 +33,17 @@ public static class TrainScene
         trainBase.missileLauncherPos = new Vector3(0, -0.6f, 0);
 
         // The rails run back at the train's speed, so they stand still while the train rolls on.
-        var rails = global::Build.Child("Rails", train.transform).AddComponent<TranslateLooping>();
+        var rails = Build.Child("Rails", train.transform).AddComponent<TranslateLooping>();
         rails.speed = 0.3f;
-        global::Build.SpriteChild("Rail", rails.transform, Vector3.zero);
+        Build.SpriteChild("Rail", rails.transform, Vector3.zero);
 
         // The camera rides with the train, looking ahead of it.
-        var rig = global::Build.MainCamera(Vector3.zero).transform.parent;
+        var rig = Build.MainCamera(Vector3.zero).transform.parent;
         rig.SetParent(train.transform, false);
         rig.localPosition = new Vector3(0, 3, 0);
 
         // Active from the start so that its Start has run before the first drag sizes it.
-        var indicator = global::Build.SpriteChild("CasterIndicator", null, Vector3.zero).gameObject.AddComponent<CasterIndicator>();
+        var indicator = Build.SpriteChild("CasterIndicator", null, Vector3.zero).gameObject.AddComponent<CasterIndicator>();
         manager.CasterIndicator = indicator;
 
         var map = new GameObject("TrainMapGenerator").AddComponent<TrainMapGenerator>();
@@ -51,26 +51,26 @@ public static class TrainScene
         map.listAttackObject = new List<GameObject>();
         for (int i = 0; i < 5; i++) map.listAttackObject.Add(Resources.Load<GameObject>("Prefabs/Train/Bunker" + i));
 
-        Menu(global::Build.Canvas("Canvas"), manager, indicator);
+        Menu(Build.Canvas("Canvas"), manager, indicator);
     }
 
     static void Menu(RectTransform canvas, TrainManager manager, CasterIndicator indicator)
     {
-        var rt = global::Build.Panel("GamePlayMenu", canvas, Vector2.zero, canvas.sizeDelta);
+        var rt = Build.Panel("GamePlayMenu", canvas, Vector2.zero, canvas.sizeDelta);
         var menu = rt.gameObject.AddComponent<TrainGamePlayMenu>();
 
-        var hp = global::Build.Image("HPBar", rt, new Vector2(-360, 210), new Vector2(200, 20)).gameObject.AddComponent<UIBar>();
-        var fg = global::Build.Image("Fg", hp.transform, Vector2.zero, new Vector2(200, 20));
+        var hp = Build.Image("HPBar", rt, new Vector2(-360, 210), new Vector2(200, 20)).gameObject.AddComponent<UIBar>();
+        var fg = Build.Image("Fg", hp.transform, Vector2.zero, new Vector2(200, 20));
         fg.type = Image.Type.Filled;
         hp.fgBar = fg.rectTransform;
         menu.HPBar = hp;
-        menu.BLCorner = global::Build.Image("BLCorner", rt, new Vector2(-385, -225), new Vector2(30, 30)).rectTransform;
-        menu.BRCorner = global::Build.Image("BRCorner", rt, new Vector2(385, -225), new Vector2(30, 30)).rectTransform;
+        menu.BLCorner = Build.Image("BLCorner", rt, new Vector2(-385, -225), new Vector2(30, 30)).rectTransform;
+        menu.BRCorner = Build.Image("BRCorner", rt, new Vector2(385, -225), new Vector2(30, 30)).rectTransform;
 
         // The main gun fires by itself; its button is where the other two slide out from.
-        menu.buttonMainGun = global::Build.Image("MainGun", rt, new Vector2(340, -170), new Vector2(80, 80)).gameObject;
+        menu.buttonMainGun = Build.Image("MainGun", rt, new Vector2(340, -170), new Vector2(80, 80)).gameObject;
 
-        var cannon = global::Build.Image("Cannon", rt, new Vector2(240, -190), new Vector2(70, 70)).gameObject.AddComponent<BaseItemButton>();
+        var cannon = Build.Image("Cannon", rt, new Vector2(240, -190), new Vector2(70, 70)).gameObject.AddComponent<BaseItemButton>();
         cannon.timeToFill = LVDesign.MainCannonReloadTime[0];
         cannon.indicatorDiameter = 2;
         cannon.casterIndicator = indicator;
@@ -79,7 +79,7 @@ public static class TrainScene
         manager.cannonButton = cannon;
         menu.buttonCannon = cannon.gameObject;
 
-        var missile = global::Build.Image("Missile", rt, new Vector2(340, -70), new Vector2(70, 70)).gameObject;
+        var missile = Build.Image("Missile", rt, new Vector2(340, -70), new Vector2(70, 70)).gameObject;
         var trigger = missile.AddComponent<EventTrigger>();
         Entry(trigger, EventTriggerType.PointerDown, manager.ActiveScan);
         Entry(trigger, EventTriggerType.PointerUp, manager.DeactiveScan);
@@ -87,14 +87,14 @@ public static class TrainScene
         menu.buttonMissile = missile;
 
         // The rotate control, as in the battle: a knob dragged along its background.
-        var rotate = global::Build.Panel("RotateControl", rt, new Vector2(-250, -190), new Vector2(240, 60));
+        var rotate = Build.Panel("RotateControl", rt, new Vector2(-250, -190), new Vector2(240, 60));
         var rc = rotate.gameObject.AddComponent<RotateController>();
-        rc.bgRecTransform = global::Build.Image("Bg", rotate, Vector2.zero, new Vector2(200, 20)).rectTransform;
-        rc.controllerTransform = global::Build.Image("Knob", rotate, Vector2.zero, new Vector2(50, 50)).rectTransform;
+        rc.bgRecTransform = Build.Image("Bg", rotate, Vector2.zero, new Vector2(200, 20)).rectTransform;
+        rc.controllerTransform = Build.Image("Knob", rotate, Vector2.zero, new Vector2(50, 50)).rectTransform;
         Entry(rc.controllerTransform.gameObject.AddComponent<EventTrigger>(), EventTriggerType.PointerUp, rc.OnPointerUp);
         menu.rotateControlGO = rotate.gameObject;
 
-        global::Build.Button("Pause", rt, new Vector2(360, 210), "Pause", menu.OnPause);
+        Build.Button("Pause", rt, new Vector2(360, 210), "Pause", menu.OnPause);
     }
 
     static void Entry(EventTrigger trigger, EventTriggerType id, UnityAction action)
