@@ -28,7 +28,7 @@ public class ConfirmAbortMenu : PopupMenu {
     }
 
     public void OnOkGoldClick() {
-        this.defendBaseManager.userData.Gold--;
+        UserData.ReadData().Gold--;
         this.MoveToMenu();
     }
 
@@ -47,6 +47,7 @@ public class ConfirmAbortMenu : PopupMenu {
     }
 
     public void OnCancelClick() {
+        topPopupLevel--;
         LeanTween.scale(this.fgRect, Vector2.zero, 0.4f).setOnComplete(() => {
             Destroy(this.gameObject);
         }).setIgnoreTimeScale(true);

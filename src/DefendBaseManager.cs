@@ -135,6 +135,7 @@ public class DefendBaseManager : GALSAROSingletonMonoBehaviour<DefendBaseManager
 
     public void SaveCurrentUserData()
     {
+        userData = UserData.ReadData();
         userData.CurrentHP = defendBaseLevel.CurrentHP;
         userData.CurrentEnergy = CurrentEnergy;
         UserData.SaveData(userData);

@@ -146,6 +146,37 @@ public class GameMenuTests : TestGame
         Assert.NotNull(UnityPlayer.Find("Canvas/PauseMenu(Clone)"));
     }
 
+    [Fact]
+    public void EscapeStillClosesAndOpensThePauseMenuAfterACancelledAbort()
+    {
+        Battle(1, 2);
+        Key(KeyCode.Escape);
+        Click("Canvas/PauseMenu(Clone)/Foreground/Abort");
+        Run(1);
+        Click("Canvas/ConfirmAbortMenu(Clone)/Foreground/Cancel");
+        Run(1);
+        Key(KeyCode.Escape);
+        Run(1);
+        Assert.Null(UnityPlayer.Find("Canvas/PauseMenu(Clone)"));
+        Assert.Equal(1, Time.timeScale);
+        Key(KeyCode.Escape);
+        Assert.Equal(0, Time.timeScale);
+    }
+
+    [Fact]
+    public void TheResultKeepsWhatWasSavedDuringTheBattle()
+    {
+        Battle(1, 3);
+        int money = UserData.ReadData().Money;
+        GameManager.Instance.ListTransformAttackers.First(t => t.name.StartsWith("Soldier")).GetComponent<Soldier>().ApplyDamage(1000);
+        Key(KeyCode.F);
+        Run(3);
+        var saved = JsonUtility.FromJson<UserData>(PlayerPrefs.GetString("data"));
+        Assert.Equal(money + GameManager.Instance.totalMoneyReward, saved.Money);
+        Assert.True(GameManager.Instance.totalMoneyReward > 0);
+        Assert.Equal(1, saved.CanonLevel);
+    }
+
     [Theory]
     [InlineData("OK")]
     [InlineData("OKGold")]

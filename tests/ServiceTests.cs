@@ -56,9 +56,11 @@ public class ServiceTests : TestGame
     }
 
     [Fact]
-    public void RandomTipIsOneOfTheTips()
+    public void RandomTipsAreEveryTipAndNothingElse()
     {
-        Assert.Contains(StringManager.getRandomTip(), StringManager.ListTIPs);
+        var tips = Enumerable.Range(0, 200).Select(i => StringManager.getRandomTip()).ToList();
+        Assert.All(tips, t => Assert.StartsWith("*TIP* ", t));
+        Assert.Equal(StringManager.ListTIPs.OrderBy(t => t), tips.Distinct().OrderBy(t => t));
     }
 
     [Fact]
