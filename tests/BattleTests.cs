@@ -252,12 +252,19 @@ public class BattleTests : TestGame
     }
 
     [Fact]
-    public void ShipSinksWhenItsLastGunIsDestroyed()
+    public void ShipShootsTheBaseAndSinksWhenItsLastGunIsDestroyed()
     {
         Battle(null, 3);
         var ship = Units("Ship")[0];
         var guns = ship.GetComponentsInChildren<GunBlooded>(true);
         Assert.False(guns[1].gameObject.activeSelf, "one group at a time");
+        bool fired = false;
+        for (int i = 0; i < 300 && !fired; i++)
+        {
+            UnityPlayer.Step(1f / 30);
+            fired = guns[0].transform.Cast<Transform>().Any(t => t.name == "Flash(Clone)");
+        }
+        Assert.True(fired, "the ship's gun shoots at the base");
         guns[0].ApplyDamage(300);
         Run(4.5f);
         Assert.True(guns[1].gameObject.activeSelf);

@@ -224,9 +224,9 @@ public class GameMenuTests : TestGame
         Run(2);
         Assert.StartsWith("Focus, They come", Text(content));
         Click(panel);
-        Run(1);
-        Base.ApplyDamage(Base.CurrentHP);
-        Run(3);
+        // The demo's attackers wear the base down by themselves.
+        for (int i = 0; i < 120 && Base.CurrentHP > 0; i++) Run(1);
+        Run(2);
         Assert.Equal("We were too subjective in this battle", Text(content));
         for (int i = 0; i < 2; i++)
         {

@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The battle's resources: the guns, the blood bar, and one plain placeholder level (map text,
 /// decoration, road with a bridge and obstacles, spawner with every kind of unit) for every stage
-/// and event name; the units, projectiles and effects they use live under "Prefabs/Battle/".
+/// and event name but stage 0's, the first play's demo battle, which has its own; the units,
+/// projectiles and effects they use live under "Prefabs/Battle/".
 /// </summary>
 public static class BattlePrefabs
 {
@@ -28,11 +29,11 @@ public static class BattlePrefabs
         {
             string map = "fmap" + s;
             Add("GameMaps/Maps/" + map, () => new TextAsset("<map width=\"20\" height=\"12\"/>") { name = map });
-            Add("GameMaps/Static/road" + s, Road);
+            Add("GameMaps/Static/road" + s, s == 0 ? () => new GameObject("Road") : Road);
             for (int e = 1; e <= 6; e++)
             {
-                Add("GameMaps/Dynamic/Deco" + s + "-" + e, Deco);
-                Add("GameMaps/Dynamic/ASLV" + s + "-" + e, Spawner);
+                Add("GameMaps/Dynamic/Deco" + s + "-" + e, s == 0 ? () => new GameObject("Deco") : Deco);
+                Add("GameMaps/Dynamic/ASLV" + s + "-" + e, s == 0 ? DemoSpawner : Spawner);
             }
         }
 
@@ -261,20 +262,38 @@ public static class BattlePrefabs
         o.destroyEffect = effect;
     }
 
-    /// <summary>The spawner is a child: its Awake takes its parent as the units' parent.</summary>
     static GameObject Spawner()
     {
-        var root = new GameObject("ASLV");
-        var sp = Build.Child("AttackerSpawner", root.transform).AddComponent<AttackerSpawner>();
-        sp.listSpawnEntity = new List<SpawnEnity>
-        {
+        return SpawnerOf(
             Entry(1, 3, 2, "Soldier", -6, 3.5f),
             Entry(1, 1, 0, "Ship", -8, 4.5f),
             Entry(2, 1, 0, "Truck", 6, -3.5f),
             Entry(3, 1, 0, "Tank", 6, 3.5f),
             Entry(4, 1, 0, "AirCraft", 0.5f, 6.5f),
-            Entry(8, 3, 2, "Soldier", -6, -3.5f),
-        };
+            Entry(8, 3, 2, "Soldier", -6, -3.5f));
+    }
+
+    /// <summary>Stage 0, the first play's demo battle, on an empty road: a ground attack the demo
+    /// base holds through the dialogue's first 40 s, then trucks from the sides and an air force
+    /// from below, away from its main gun, that bring it down.</summary>
+    static GameObject DemoSpawner()
+    {
+        return SpawnerOf(
+            Entry(1, 10, 3, "Soldier", -6, 3.5f),
+            Entry(2, 10, 3, "Soldier", 6, 3.5f),
+            Entry(4, 4, 8, "Tank", 6, -3.5f),
+            Entry(6, 4, 8, "Truck", -6, -3.5f),
+            Entry(40, 10, 3, "AirCraft", -8, -6.5f),
+            Entry(41, 10, 3, "AirCraft", 8, -6.5f),
+            Entry(45, 15, 3, "Truck", -7, 0),
+            Entry(46, 15, 3, "Truck", 7, 0));
+    }
+
+    /// <summary>The spawner is a child: its Awake takes its parent as the units' parent.</summary>
+    static GameObject SpawnerOf(params SpawnEnity[] entries)
+    {
+        var root = new GameObject("ASLV");
+        Build.Child("AttackerSpawner", root.transform).AddComponent<AttackerSpawner>().listSpawnEntity = new List<SpawnEnity>(entries);
         return root;
     }
 
