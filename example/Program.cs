@@ -1,6 +1,8 @@
 // The host: plays the Unity player's part. It registers the start, loads scene 0 and takes one
 // command a line from standard input; the game's log and what show and tree ask for go to standard
 // output. PlayerPrefs are kept in a file (example/prefs.json unless an argument names another).
+// On quit or at the end of input the player quits: every object is destroyed, so the saves made in
+// OnDestroy run.
 using System;
 using System.Globalization;
 using System.IO;
@@ -30,13 +32,14 @@ static class Program
             Console.WriteLine("> " + line.Trim());
             try
             {
-                if (!Execute(parts[0], arg)) return;
+                if (!Execute(parts[0], arg)) break;
             }
             catch (Exception e)
             {
                 Console.WriteLine("error: " + e.Message);
             }
         }
+        UnityPlayer.Quit();
     }
 
     static bool Execute(string command, string arg)

@@ -95,9 +95,18 @@ public class BattleTests : TestGame
     }
 
     [Fact]
-    public void BaseAtZeroHPIsDestroyed()
+    public void HitsPlayTheImpactSoundAndTheBaseAtZeroHPIsDestroyed()
     {
-        Battle(u => u.CurrentHP = 40, 30);
+        Battle(u => u.CurrentHP = 40, 1.5f);
+        // The impact clip (1 s) ends, so a hit after it plays the sound again.
+        var impact = SoundController.Instance.baseGetHitAudioSource;
+        Base.ApplyDamage(5);
+        Assert.True(impact.isPlaying);
+        Run(1.1f);
+        Assert.False(impact.isPlaying);
+        Base.ApplyDamage(5);
+        Assert.True(impact.isPlaying);
+        Run(27.4f);
         Assert.True(Base.isDestroyed);
         Assert.Equal(0, Base.CurrentHP);
         Assert.Equal(0, Fill("HPBar"));

@@ -147,11 +147,12 @@ public class GameMenuTests : TestGame
     }
 
     [Theory]
-    [InlineData("OK")]
-    [InlineData("OKGold")]
-    public void ConfirmedAbortSavesAndGoesToTheMenu(string button)
+    [InlineData("OK", 3)]
+    [InlineData("OKGold", 3)]
+    [InlineData("OK", 0)]
+    public void ConfirmedAbortSavesAndGoesToTheMenu(string button, int gold)
     {
-        UserData.ReadData().Gold = 3;
+        UserData.ReadData().Gold = gold;
         UserData.SaveData();
         Battle(1, 2);
         int hp = Base.CurrentHP, en = Manager.CurrentEnergy;
@@ -159,14 +160,24 @@ public class GameMenuTests : TestGame
         Run(1);
         Click("Canvas/PauseMenu(Clone)/Foreground/Abort");
         Run(1);
-        Click("Canvas/ConfirmAbortMenu(Clone)/Foreground/" + button);
+        const string fg = "Canvas/ConfirmAbortMenu(Clone)/Foreground/";
+        if (gold == 0)
+        {
+            // The faded one-gold button and its label take no taps.
+            Click(fg + "OKGold");
+            Click(fg + "OKGold/Text");
+            Run(0.5f);
+            Assert.Equal(0, Time.timeScale);
+            Assert.Equal(0, Manager.userData.Gold);
+        }
+        Click(fg + button);
         Run(0.5f);
         Assert.Equal(0, UnityPlayer.SceneIndex);
         var saved = JsonUtility.FromJson<UserData>(PlayerPrefs.GetString("data"));
         bool free = button == "OK";
         Assert.Equal(free ? hp / 2 : hp, saved.CurrentHP);
         Assert.Equal(free ? en / 2 : en, saved.CurrentEnergy);
-        Assert.Equal(free ? 3 : 2, saved.Gold);
+        Assert.Equal(free ? gold : gold - 1, saved.Gold);
     }
 
     [Fact]

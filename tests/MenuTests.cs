@@ -237,13 +237,13 @@ public class MenuTests : TestGame
     {
         Save(d => { d.CurrentHP = 1000; d.CurrentEnergy = 9900; });
         Menu();
-        Run(4.8f);
-        // Once at the start, then each second: 5 times by now.
-        Assert.Equal(1050, Data.CurrentHP);
+        Run(59.6f);
+        // Once at the start, then each second: 60 times in the minute since.
+        Assert.Equal(1600, Data.CurrentHP);
         Assert.Equal(10000, Data.CurrentEnergy);
-        Assert.Equal("1050/2000", Text("Canvas/Header/HP"));
+        Assert.Equal("1600/2000", Text("Canvas/Header/HP"));
         Load("0");
-        Assert.Equal(1050, UserData.ReadData().CurrentHP);
+        Assert.Equal(1600, UserData.ReadData().CurrentHP);
         NoErrors();
     }
 

@@ -95,11 +95,27 @@ public class ServiceTests : TestGame
             achievements.RegisterEvent(AchievementType.Tank);
             achievements.SaveArchievement();
 
+            // In the menu HP regenerates and an HP item is used; on quit the menu's save keeps them.
+            user.CurrentHP = 500;
+            UserData.SaveData(user);
+            PlayerPrefs.SetInt("FinishTutorial", 2);
+            Load("0");
+            foreach (var path in new[] { "Canvas/StartPage", "Canvas/HomePage/ButtonItemStore", "Canvas/ItemStorePage/HP25/ButtonBUY" })
+            {
+                UnityPlayer.Click(Find(path));
+                Run(0.3f);
+            }
+            Run(5);
+            int hp = AutoIncrease.Instance.data.CurrentHP;
+            UnityPlayer.Quit();
+
             // A new process: nothing cached, the saves read back from the file.
             ResetStatics();
             UnityPlayer.PrefsFile = file;
 
             Assert.Equal(4321, UserData.ReadData().Money);
+            Assert.Equal(hp, UserData.ReadData().CurrentHP);
+            Assert.Equal(0, UserData.ReadData().HP25);
             Assert.False(UserSetting.ReadData().isBGM);
             Assert.True(BattleResultData.ReadData().battleStageResult[0].listEventResults[0].isFinish);
             Assert.Contains("2 1", PlayerPrefs.GetString("ach"));

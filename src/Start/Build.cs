@@ -91,14 +91,14 @@ public static class Build
         return t;
     }
 
-    /// <summary>A button with a label; onClick is the inspector's listener (use a method of a
-    /// component, not a lambda, when the button is part of a resource, so that clones call
-    /// their own copy).</summary>
+    /// <summary>A button with a label that takes no raycasts; onClick is the inspector's listener
+    /// (use a method of a component, not a lambda, when the button is part of a resource, so that
+    /// clones call their own copy).</summary>
     public static Button Button(string name, Transform parent, Vector2 anchoredPosition, string label, UnityAction onClick)
     {
         var img = Image(name, parent, anchoredPosition, new Vector2(120, 40));
         var b = img.gameObject.AddComponent<Button>();
-        Text("Text", img.transform, Vector2.zero, label);
+        Text("Text", img.transform, Vector2.zero, label).raycastTarget = false;
         if (onClick != null) b.onClick.AddListener(onClick);
         return b;
     }

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public enum LeanTweenType
 {
-    linear, easeOutQuad, easeInQuad, easeInOutQuad, easeInQuart, easeOutQuart, easeInCirc, easeOutCirc,
+    linear, easeOutQuad, easeInQuart, easeOutQuart, easeInCirc,
     easeInBack, easeOutBack, easeInOutBack
 }
 
@@ -108,13 +108,10 @@ public class LTDescr
         const float s = 1.70158f;
         switch (ease)
         {
-            case LeanTweenType.easeInQuad: return t * t;
             case LeanTweenType.easeOutQuad: return t * (2 - t);
-            case LeanTweenType.easeInOutQuad: return t < 0.5f ? 2 * t * t : -1 + (4 - 2 * t) * t;
             case LeanTweenType.easeInQuart: return t * t * t * t;
             case LeanTweenType.easeOutQuart: return 1 - Mathf.Pow(1 - t, 4);
             case LeanTweenType.easeInCirc: return 1 - Mathf.Sqrt(1 - t * t);
-            case LeanTweenType.easeOutCirc: return Mathf.Sqrt(1 - (t - 1) * (t - 1));
             case LeanTweenType.easeInBack: return t * t * ((s + 1) * t - s);
             case LeanTweenType.easeOutBack: return 1 + (t - 1) * (t - 1) * ((s + 1) * (t - 1) + s);
             case LeanTweenType.easeInOutBack:

@@ -67,14 +67,18 @@ namespace UnityEngine
             c.Advance();
         }
 
+        // The calls fall due at start + time + n * repeatRate; each runs in the first frame at or
+        // after its due time, so the rounding to frames does not add up.
         IEnumerator InvokeRoutine(MethodInfo m, float time, float repeatRate)
         {
+            float due = Time.time + time;
             if (time > 0) yield return new WaitForSeconds(time);
             while (true)
             {
                 UnityPlayer.Call(this, m, null);
                 if (repeatRate < 0) yield break;
-                yield return new WaitForSeconds(repeatRate);
+                due += repeatRate;
+                yield return new WaitForSeconds(due - Time.time);
             }
         }
 

@@ -1,7 +1,8 @@
 // Stand-in for Unity's renderers, sprites, audio and camera: nothing is drawn or heard. Sprites and
 // clips are blank placeholders (a sprite's rect is its texture's size at its pixels per unit; a clip
-// lasts its samples over its frequency); AudioSource keeps its state; the orthographic camera
-// converts between screen and world points.
+// lasts its samples over its frequency); AudioSource keeps its state (a clip played without loop
+// ends after its length, on unscaled time); the orthographic camera converts between screen and
+// world points.
 using System;
 using System.Linq;
 
@@ -73,14 +74,18 @@ namespace UnityEngine
         public float volume = 1f;
         public bool loop;
         bool playing;
-        float oneShotEnd;
+        float playEnd, oneShotEnd;
 
         public bool isPlaying
         {
-            get { return playing || Time.unscaledTime < oneShotEnd; }
+            get { return (playing && (loop || Time.unscaledTime < playEnd)) || Time.unscaledTime < oneShotEnd; }
         }
 
-        public void Play() { playing = clip != null; }
+        public void Play()
+        {
+            playing = clip != null;
+            if (playing) playEnd = Time.unscaledTime + clip.length;
+        }
 
         public void Stop()
         {

@@ -1,6 +1,6 @@
 // Stand-in for the Unity player (host's handle, not a Unity name): it runs the frames of a built game
 // headless. The start registers scenes, resources and layers; the host steps time, presses keys,
-// sends pointer events and finds objects by path.
+// sends pointer events, finds objects by path and quits.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -227,9 +227,12 @@ namespace UnityEngine
 
         static PointerEventData Pointer(GameObject target, Vector2? at)
         {
-            if (target == null || !target.activeInHierarchy)
+            // Like Unity's raycaster: an object whose own Graphic takes no raycasts is not hit.
+            var graphic = target == null ? null : target.GetComponent<UI.Graphic>();
+            if (target == null || !target.activeInHierarchy || (graphic != null && !graphic.raycastTarget))
             {
-                Debug.Log("(no pointer event: " + (target == null ? "no object" : target.name + " is not active") + ")");
+                Debug.Log("(no pointer event: " + (target == null ? "no object" : target.name
+                    + (target.activeInHierarchy ? " takes no raycasts" : " is not active")) + ")");
                 return null;
             }
             Vector2 pos = at ?? ScreenPosition(target);
@@ -594,14 +597,21 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys everything and clears PlayerPrefs, time, input and the resource
-        /// cache; scenes and resources stay registered.</summary>
-        public static void Reset()
+        /// <summary>What the player does when the application quits: every object is destroyed,
+        /// DontDestroyOnLoad ones too, so their OnDisable and OnDestroy run.</summary>
+        public static void Quit()
         {
             RunOnMain(() =>
             {
                 foreach (var root in Roots()) DestroyNow(root);
             });
+        }
+
+        /// <summary>Destroys everything and clears PlayerPrefs, time, input and the resource
+        /// cache; scenes and resources stay registered.</summary>
+        public static void Reset()
+        {
+            Quit();
             liveObjects.Clear();
             deferred.Clear();
             behaviours.Clear();
