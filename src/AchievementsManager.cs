@@ -103,12 +103,10 @@ public  class AchievementsManager
 			}
 
 		}
-		else
+		for(int i = 0; i < 5; i++)
 		{
-			for(int i = 0; i < 4; i++)
-			{
+			if (!_achievementKeeper.ContainsKey((AchievementType)i))
 				_achievementKeeper.Add((AchievementType)i, 0);
-			}
 		}
 	}
 	public void SaveArchievement()
@@ -119,10 +117,10 @@ public  class AchievementsManager
 	{
 		string value = string.Empty;
 
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < 5; i++)
 		{
 			value += i + " " + _achievementKeeper[(AchievementType)i];
-			if(i != 3)
+			if(i != 4)
 				value += ",";
 		}
 		return value;

@@ -24,9 +24,9 @@ public class BaseItemButton : MonoBehaviour {
 
     void Awake() {
         this.mTransform = transform;
-        // GetComponentInChildren also searches this object, so the Image the attributes require
-        // here can be returned before a child's.
-        this.forgroundImage = this.GetComponentInChildren<Image>();
+        // The Image the attributes require here is the background; the foreground is the first
+        // Image below it.
+        this.forgroundImage = Array.Find(this.GetComponentsInChildren<Image>(), image => image.gameObject != this.gameObject);
     }
 
     // Use this for initialization

@@ -39,7 +39,7 @@ public class BloodBar : CommonBar
         // Scales the bar so its world width equals the requested width.
         startScale.x = width / barWidthSizeInScene;
         SetProgress(1);
-        mTransform.position = target.position + VectorUltility.RotatePointAroundPivot(new Vector3(0,offsetHeight), mTransform.position, cameraTransform.eulerAngles);
+        mTransform.position = target.position + VectorUltility.RotatePointAroundPivot(new Vector3(0,offsetHeight), Vector3.zero, cameraTransform.eulerAngles);
     }
 
     /// <summary>

@@ -75,7 +75,10 @@ public class Bunker : BloodedGameObject
             gun.TobeDestroy();
         });
 
-        mBloodBar.gameObject.Recycle();
+        if (mBloodBar != null)
+        {
+            mBloodBar.gameObject.Recycle();
+        }
 
 		if (bunkerTopDestroySprite != null)
 		{

@@ -189,7 +189,6 @@ public class ConversationMNG : MonoBehaviour {
         LeanTween.moveY(this.mRectranTransform, -80, 0.5f).setOnComplete(() => {
             this.titleText.text = string.Empty;
             this.contentText.text = string.Empty;
-            this.canClick = true;
         });
     }
 }

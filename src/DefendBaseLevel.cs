@@ -173,9 +173,8 @@ public class DefendBaseLevel : BloodedGameObject
 		
 		CurrentHP = userData.CurrentHP;
 		
-		// TotalHP is taken from the saved current HP. AddHP caps at TotalHP, so healing never
-		// rises above the HP at load.
-		TotalHP = userData.CurrentHP;
+		// TotalHP is the saved total, so a base loaded damaged can be healed back to full.
+		TotalHP = userData.TotalHP;
 		
         // Add energy
         defendBaseManager.TotalEnergy = userData.TotalEnergy;

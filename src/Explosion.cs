@@ -16,8 +16,8 @@ public class Explosion : MonoBehaviour
         spriteAnimator = GetComponent<SpriteAnimator>();
     }   
 
-    // Use this for initialization
-    void Start()
+    // Runs on every enable, since a blast reused from the pool gets no second Start.
+    void Explode()
     {
         // Sound, rotation and damage wait for the delay so the hit matches the animation.
         LeanTween.delayedCall(delay, () =>
@@ -51,9 +51,8 @@ public class Explosion : MonoBehaviour
                             {
                                 Destroy(tree.gameObject);
                             });
-                            // The child lookup can return the tree's own transform before a child,
-                            // so this may fade the tree again.
-                            LeanTween.alpha(tree.GetComponentInChildren<Transform>().gameObject, 0, 1);
+                            foreach (Transform child in tree)
+                                LeanTween.alpha(child.gameObject, 0, 1);
                         }
                     }
                     else 
@@ -74,5 +73,6 @@ public class Explosion : MonoBehaviour
     {
         // Set on every enable because pooled blasts are reused.
         spriteAnimator.autoRecycle = true;
+        Explode();
     }
 }

@@ -80,6 +80,18 @@ public class Gun : MonoBehaviour, ICanGetHit {
 			// Muzzles fire 0.2 s apart: three offsets fire at 0, 0.2 and 0.4 seconds.
 			LeanTween.delayedCall(index * 0.2f, () =>
 				{
+					// The projectile leaves with the gun's rotation at the moment it is fired.
+					Action fire = () =>
+					{
+						var projectilePos = VectorUltility.RotatePointAroundPivot(listProjectilePositionsSpawn[index] + mTransform.position, mTransform.position, mTransform.eulerAngles);
+							var p = projectTile
+							.Spawn(stageTrans,projectilePos,mTransform.rotation);
+						var ge1 = p.GetComponent<Projectile>();
+						ge1.StartMoving(transform);
+						// Damage is set after StartMoving; it must be read later than
+						// that call to take effect.
+						ge1.Damage = dam;
+					};
 					if (shotEffect != null)
 					{
 						var ob = shotEffect.Spawn(mTransform);
@@ -88,9 +100,9 @@ public class Gun : MonoBehaviour, ICanGetHit {
 						var script = ob.GetComponent<SpriteAnimator>();
 						if (script != null)
 						{
-							// With an animated effect, this branch spawns no projectile; only the
-							// scaling effect path fires one.
+							// An animated effect recycles itself; the projectile leaves at once.
 							script.autoRecycle = true;
+							fire();
 						}
 						else
 						{
@@ -98,16 +110,8 @@ public class Gun : MonoBehaviour, ICanGetHit {
 							LeanTween.scale(ob, Vector3.one, 0.2f)
 								.setEase(LeanTweenType.easeInCirc).setOnComplete(() =>
 								{
-									// The projectile is spawned when the effect finishes growing,
-									// using the gun's rotation at that moment.
-									var projectilePos = VectorUltility.RotatePointAroundPivot(listProjectilePositionsSpawn[index] + mTransform.position, mTransform.position, mTransform.eulerAngles);
-										var p = projectTile
-										.Spawn(stageTrans,projectilePos,mTransform.rotation);
-									var ge1 = p.GetComponent<Projectile>();
-									ge1.StartMoving(transform);
-									// Damage is set after StartMoving; it must be read later than
-									// that call to take effect.
-									ge1.Damage = dam;
+									// The projectile is spawned when the effect finishes growing.
+									fire();
 									LeanTween.alpha(ob, 0, 0.2f).setOnComplete(() =>
 									{
 										ob.Recycle();
@@ -115,6 +119,10 @@ public class Gun : MonoBehaviour, ICanGetHit {
 									});
 								});
 						}
+					}
+					else
+					{
+						fire();
 					}
 				});
 		}	

@@ -48,6 +48,8 @@ public class MissileShadow : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // A missile reused from the pool gets no second Start, and its shadow went with its hit.
+        if (shadowTransform == null) Start();
         // 2 if target died
         if (targetShadowTransform == null)
         {        

@@ -66,6 +66,7 @@ public class ProjectileShadow : MonoBehaviour
             .setOnComplete(() =>
                 {
                     Destroy(displayTransform.gameObject);
+                    selfSr.color = sr.color;
                 });
         }
     }

@@ -115,13 +115,15 @@ public class ResultMenu : PopupMenu
                 eventlv++;
             }
 
-            // After the final event this index runs past battleStageResult if no later stage
-            // exists.
-            BattleResultData.EventResult newEvent = BattleResultData.ReadData().battleStageResult[stage - 1].listEventResults[eventlv - 1];
-            newEvent.isLock = false;
-            // Written back because EventResult is a value type; changing newEvent alone would not
-            // unlock anything.
-            BattleResultData.ReadData().battleStageResult[stage - 1].listEventResults[eventlv - 1] = newEvent;
+            // After the final event no later stage exists, and nothing is unlocked.
+            if (stage <= BattleResultData.ReadData().battleStageResult.Count)
+            {
+                BattleResultData.EventResult newEvent = BattleResultData.ReadData().battleStageResult[stage - 1].listEventResults[eventlv - 1];
+                newEvent.isLock = false;
+                // Written back because EventResult is a value type; changing newEvent alone would not
+                // unlock anything.
+                BattleResultData.ReadData().battleStageResult[stage - 1].listEventResults[eventlv - 1] = newEvent;
+            }
 
             LeanTween.delayedCall(4.1f, () =>
             {

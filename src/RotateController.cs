@@ -37,9 +37,8 @@ public class RotateController : GALSAROSingletonMonoBehaviour<RotateController>
         // Converts screen pixel drag deltas into canvas units, so a canvas scaled by 2 moves the
         // knob half as far for each pixel.
         scaleRate = 1 / GetComponentInParent<RectTransform>().lossyScale.x;
-        // Tilt is on by default until changed; the slider is hidden only when the saved setting
-        // also asks for tilt.
-        isUsingTiltControl = true;
+        // Tilt is off until the saved setting asks for it, which also hides the slider.
+        isUsingTiltControl = false;
 
         Debug.Log(scaleRate);
         Debug.Log(minX + "  " + maxX);

@@ -115,6 +115,8 @@ public class SpriteAnimator : MonoBehaviour , IAnimator {
     {
         spriteRender.color = new Color(1, 1, 1, 1);
         canRun = true;
+        currentFrame = 0;
+        currentLoopTimes = 0;
     }
 
     /// <summary>

@@ -31,9 +31,7 @@ public class TruckSoldier : BloodedGameObject, IMove {
     protected override void Start()
     {
         base.Start();
-        // The wait is fixed at two seconds here, so timeToSpawnSoldier has no effect on the spawn
-        // rate.
-        waitSpawnSoldier = new WaitForSeconds(2f);
+        waitSpawnSoldier = new WaitForSeconds(timeToSpawnSoldier);
         StartCoroutine("DoSpawnSoldier");
 		SetSpriteNormal();
         targetPosition = DefendBaseManager.Instance.Transform.position;

@@ -58,6 +58,7 @@ public class BattleTests : TestGame
         Assert.Null(Base.canonGun);
         Assert.Equal(50, Manager.MainGunCost);
         Assert.Equal(1500, Base.CurrentHP);
+        Assert.Equal(2000, Base.TotalHP);
         Assert.Equal(8000, Manager.CurrentEnergy);
         Assert.Equal(2, Find("Base/FunPos").GetComponentsInChildren<BaseGunAuto>().Length);
         Assert.False(Control("CannonButton").activeSelf);
@@ -80,6 +81,12 @@ public class BattleTests : TestGame
         Assert.True(AttackerSpawner.Instance.IsFinishSpawnObject);
         foreach (var kind in new[] { "Soldier", "Tank", "Truck", "AirCraft", "Ship" }) Assert.NotEmpty(Units(kind));
         Assert.True(Units("Soldier").Count > 6, "the truck drops soldiers");
+        // A straight gun with no shot effect fires its shell at once.
+        var tankGun = Units("Tank")[0].GetComponentInChildren<Gun>();
+        tankGun.shotEffect = null;
+        tankGun.Shot(Base.transform);
+        UnityPlayer.Step(1f / 30);
+        Assert.Contains(Find("GameManager").GetComponentsInChildren<Projectile>(), p => (p.transform.position - tankGun.transform.position).magnitude < 0.5f);
         var ship = Units("Ship")[0];
         var shipAt = ship.position;
         var far = Game.ListTransformAttackers.Where(t => t != ship).ToDictionary(t => t, t => t.position.magnitude);
@@ -144,7 +151,14 @@ public class BattleTests : TestGame
         Run(1);
         Assert.Equal(Vector2.zero, ((RectTransform)knob.transform).anchoredPosition);
         Assert.Equal(70, Mathf.DeltaAngle(0, gun.eulerAngles.z), 0);
+        // Tilt turns the gun only once it is chosen in the pause menu.
         UnityPlayer.Tilt(0.25f);
+        Run(1);
+        Assert.Equal(70, Mathf.DeltaAngle(0, gun.eulerAngles.z), 0);
+        UnityPlayer.PressKey(KeyCode.Escape);
+        Run(1);
+        UnityPlayer.Click(Find("Canvas/PauseMenu(Clone)/Foreground/CBControl"));
+        UnityPlayer.Click(Find("Canvas/PauseMenu(Clone)/Foreground/Continue"));
         Run(1);
         Assert.Equal(40, Mathf.DeltaAngle(0, gun.eulerAngles.z), 0);
     }
@@ -165,8 +179,10 @@ public class BattleTests : TestGame
     {
         Battle(u => u.CanonLevel = 1, 2.5f);
         var button = Control("CannonButton");
-        Assert.InRange(button.GetComponent<Image>().fillAmount, 0.01f, 0.3f);
+        var fill = Find("Canvas/GamePlayMenu/CannonButton/Fg").GetComponent<Image>();
+        Assert.InRange(fill.fillAmount, 0.01f, 0.3f);
         Run(5.5f);
+        Assert.Equal(1, fill.fillAmount);
         Assert.Equal(1, button.GetComponent<Image>().fillAmount);
 
         var target = Units("Soldier").OrderBy(t => t.position.magnitude).First();

@@ -100,6 +100,12 @@ public class GameMenuTests : TestGame
         Assert.Equal("Take down 10 Soldiers", item.GetComponentInChildren<Text>().text);
         Run(2);
         Assert.False(item.activeSelf);
+
+        // Aircraft are counted and saved too.
+        while (GameManager.Instance.ListTransformAttackers.All(t => !t.name.StartsWith("AirCraft"))) Run(0.5f);
+        GameManager.Instance.ListTransformAttackers.First(t => t.name.StartsWith("AirCraft")).GetComponent<AirCraft>().ApplyDamage(100000);
+        GameManager.Instance.achievementManager.SaveArchievement();
+        Assert.Equal("0 10,1 0,2 0,3 0,4 1", PlayerPrefs.GetString("ach"));
     }
 
     [Fact]
@@ -220,14 +226,21 @@ public class GameMenuTests : TestGame
         Assert.Equal("Sir!A lot of enemies approaching detected", Text(content));
         for (int i = 0; i < 4; i++)
         {
+            // A second click once the line is hidden, before the next shows, skips nothing.
             Click(panel);
-            Run(2);
+            Run(0.6f);
+            Click(panel);
+            Run(1.4f);
         }
         Assert.Equal("We will win as last battle, get ready!", Text(content));
         Click(panel);
         Run(1);
         Assert.NotNull(Base.canonGun.GetComponent<CannonAutoFire>());
         Assert.Equal("Drag right or left!", Text("Canvas/Tutorial(Clone)/Guide"));
+        // Clicks on the hidden panel don't bring the air attack early.
+        Click(panel);
+        Run(2);
+        Assert.Equal("", Text(content));
 
         Run(43);
         Assert.StartsWith("Sir! Enemy's Air force", Text(content));

@@ -330,8 +330,8 @@ public static class BattlePrefabs
         return go;
     }
 
-    /// <summary>A turret that shoots at the base: straight guns need a shot effect without an
-    /// animator (it grows, then the shell leaves). Only a tank gives its guns their main target.</summary>
+    /// <summary>A turret that shoots at the base: a straight gun's shell leaves when its shot effect
+    /// has grown. Only a tank gives its guns their main target.</summary>
     static T Turret<T>(GameObject parent, string name, Vector3 pos, float range, int dam, bool onlyMainTarget) where T : Gun
     {
         var g = Sprite(Child(name, parent, pos)).gameObject.AddComponent<T>();

@@ -56,9 +56,9 @@ public static class BattleScene
         On(gp.buttonMainGun, EventTriggerType.PointerDown, manager.StartMainShot);
         On(gp.buttonMainGun, EventTriggerType.PointerUp, manager.StopMainShot);
 
-        // The cannon button's own Image is the one BaseItemButton fills.
+        // The cannon button's child Image is the foreground that BaseItemButton fills.
         gp.buttonCannon = Control("CannonButton", menu, new Vector2(330, -60), 70);
-        gp.buttonCannon.GetComponent<Image>().type = Image.Type.Filled;
+        Foreground(gp.buttonCannon.transform, 70);
         var cannon = gp.buttonCannon.AddComponent<BaseItemButton>();
         cannon.casterIndicator = indicator;
         cannon.indicatorDiameter = 2.4f;
@@ -94,6 +94,13 @@ public static class BattleScene
         fg.fillAmount = 0;
         bar.fgBar = fg.rectTransform;
         return bar;
+    }
+
+    public static void Foreground(Transform button, float size)
+    {
+        var fg = Build.Image("Fg", button, Vector2.zero, new Vector2(size, size));
+        fg.type = Image.Type.Filled;
+        fg.raycastTarget = false;
     }
 
     static GameObject Control(string name, Transform parent, Vector2 position, float size)

@@ -70,7 +70,9 @@ public static class TrainScene
         // The main gun fires by itself; its button is where the other two slide out from.
         menu.buttonMainGun = Build.Image("MainGun", rt, new Vector2(340, -170), new Vector2(80, 80)).gameObject;
 
-        var cannon = Build.Image("Cannon", rt, new Vector2(240, -190), new Vector2(70, 70)).gameObject.AddComponent<BaseItemButton>();
+        var cannonImage = Build.Image("Cannon", rt, new Vector2(240, -190), new Vector2(70, 70));
+        BattleScene.Foreground(cannonImage.transform, 70);
+        var cannon = cannonImage.gameObject.AddComponent<BaseItemButton>();
         cannon.timeToFill = LVDesign.MainCannonReloadTime[0];
         cannon.indicatorDiameter = 2;
         cannon.casterIndicator = indicator;
