@@ -14,6 +14,9 @@ public class AutoText : UnityEngine.UI.Text {
 
 	public void PlayText(string str, TextAppearType type = TextAppearType.Line)
     {
+        // A text still appearing stops, so only the new one is written.
+        if (routine != null)
+            StopCoroutine(routine);
         Type = type;
         Content = str;
 

@@ -72,8 +72,8 @@ public class ChooseTrainButton : MonoBehaviour
                 Active = true;
                 CanPlay = true;
                 PlayerPrefs.SetInt(name, 1);
-                // MaxTrain takes this level even if it is lower than a level bought earlier.
-                PlayerPrefs.SetInt("MaxTrain", Level);
+                // MaxTrain keeps the highest level bought.
+                PlayerPrefs.SetInt("MaxTrain", Mathf.Max(Level, PlayerPrefs.GetInt("MaxTrain", 1)));
                 transform.FindChild("UnLockText").gameObject.SetActive(false);
                 if (NextTrailLevel != null)
                 {

@@ -29,6 +29,8 @@ public class FireBaseAllHelper : GALSAROSingletonMonoBehaviour<FireBaseAllHelper
 
     protected override void Awake()
     {
+        // A copy made by loading the scene again is destroyed, so only the first handles keys.
+        base.Awake();
         // Keeps this object, its StateChanged subscription and the database reference alive
         // through scene loads.
         DontDestroyOnLoad(this);      
@@ -43,14 +45,14 @@ public class FireBaseAllHelper : GALSAROSingletonMonoBehaviour<FireBaseAllHelper
         dependencyStatus = Firebase.FirebaseApp.CheckDependencies();
         if (dependencyStatus != Firebase.DependencyStatus.Available)
         {
-            // On this path the recheck and InitializeFirebase run inside a task continuation, not
-            // directly in Start.
+            // On this path the recheck runs inside a task continuation, which hands
+            // InitializeFirebase to the main thread for its Unity calls.
             Firebase.FirebaseApp.FixDependenciesAsync().ContinueWith(task =>
                 {
                     dependencyStatus = Firebase.FirebaseApp.CheckDependencies();
                     if (dependencyStatus == Firebase.DependencyStatus.Available)
                     {
-                        InitializeFirebase();
+                        UnityThreadHelper.Dispatcher.Dispatch(InitializeFirebase);
                     }
                     else
                     {

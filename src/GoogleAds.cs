@@ -162,6 +162,8 @@ public class GoogleAds : MonoBehaviour
     void RequestInterstitial()
     {
         // A fresh interstitial is built for each load, and a closed one is replaced by a new one.
+        if (this.interstitial != null)
+            this.interstitial.Destroy();
         this.interstitial = new InterstitialAd(FullId);
 
         this.interstitial.OnAdClosed += (sender, args) => { RequestInterstitial(); };

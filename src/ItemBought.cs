@@ -80,9 +80,8 @@ public class ItemBought : MonoBehaviour
                 if (data.EN25 > 0)
                 {
                     data.EN25--;
-                    // Adds a quarter of the maximum, e.g. 25 of 100; nothing here caps the result
-                    // at TotalEnergy, and the Min has no effect on a fraction of the total.
-                    data.CurrentEnergy += Mathf.Min((int)(data.TotalEnergy * 0.25f), data.TotalEnergy);
+                    // Adds a quarter of the maximum, e.g. 25 of 100, capped at TotalEnergy.
+                    data.CurrentEnergy = Mathf.Min(data.CurrentEnergy + (int)(data.TotalEnergy * 0.25f), data.TotalEnergy);
                 }
                 else
                 {
@@ -94,7 +93,7 @@ public class ItemBought : MonoBehaviour
                 if (data.EN50 > 0)
                 {
                     data.EN50--;
-                    data.CurrentEnergy += Mathf.Min((int)(data.TotalEnergy * 0.5), data.TotalEnergy);
+                    data.CurrentEnergy = Mathf.Min(data.CurrentEnergy + (int)(data.TotalEnergy * 0.5), data.TotalEnergy);
                 }
                 else
                 {
@@ -122,7 +121,7 @@ public class ItemBought : MonoBehaviour
                 if (data.HP25 > 0)
                 {
                     data.HP25--;
-                    data.CurrentHP += Mathf.Min((int)(data.TotalHP * 0.25), data.TotalHP);
+                    data.CurrentHP = Mathf.Min(data.CurrentHP + (int)(data.TotalHP * 0.25), data.TotalHP);
                 }
                 else
                 {
@@ -134,7 +133,7 @@ public class ItemBought : MonoBehaviour
                 if (data.HP50 > 0)
                 {
                     data.HP50--;
-                    data.CurrentHP += Mathf.Min((int)(data.TotalHP * 0.5), data.TotalHP);
+                    data.CurrentHP = Mathf.Min(data.CurrentHP + (int)(data.TotalHP * 0.5), data.TotalHP);
                 }
                 else
                 {

@@ -115,8 +115,7 @@ public class SoundController : GALSAROSingletonMonoBehaviour<SoundController>
     {
         if (isBGM == false)
             return;
-        // Only the tracks listed below are loaded; Loading and IAP have no case, so the lookup
-        // after the switch would throw for them.
+        // Only the tracks listed below are loaded; Loading and IAP have no clip and play nothing.
         if (BGMListTracks.ContainsKey(track) == false)
         {
             switch (track)
@@ -153,7 +152,7 @@ public class SoundController : GALSAROSingletonMonoBehaviour<SoundController>
                 // The volume applies to the whole BGM source, so it lasts until the next PlayBGM
                 // or SetBGMVolume.
                 default:
-                    break;
+                    return;
             }
         }
 
@@ -321,10 +320,11 @@ public class SoundController : GALSAROSingletonMonoBehaviour<SoundController>
         if (isSFX == false)
             return;
         Debug.Log(gunLV);
-        // This clip is read from the SFX cache, so SingleShot must have been played once through
-        // PlaySFX before it is present.
+        // This clip is read from the SFX cache, and loaded into it if PlaySFX hasn't yet.
         if (gunLV <= 2)
         {
+            if (SFXListTracks.ContainsKey(SFXTrack.SingleShot) == false)
+                SFXListTracks.Add(SFXTrack.SingleShot, Resources.Load(SFXPath + "MainGunS2") as AudioClip);
             mainGunAudioSource.PlayOneShot(SFXListTracks[SFXTrack.SingleShot]);
         }
         else

@@ -19,6 +19,9 @@ public class TMPAutoText : TextMeshProUGUI
 
 	public void PlayText (string str, TextAppearType type  = TextAppearType.Line)
 	{
+		// A text still appearing stops, so only the new one is written.
+		if (routine != null)
+			StopCoroutine (routine);
 		Type = type;
 		this.Content = str;
 		this.text = string.Empty;

@@ -52,6 +52,8 @@ public class BattleTests : TestGame
             Find("StageLoader/" + part);
         Assert.Contains("A* scan", Log);
         Assert.StartsWith("Battle", SoundController.Instance.bgmAudioSource.clip.name);
+        SoundController.Instance.PlayBGM(SoundController.BGMTrack.Loading);
+        Assert.StartsWith("Battle", SoundController.Instance.bgmAudioSource.clip.name);
 
         Run(1.1f);
         Assert.NotNull(Base.mainGun);
@@ -126,6 +128,8 @@ public class BattleTests : TestGame
     public void HoldingTheMainGunFiresAndTheRotateControlTurnsIt()
     {
         Battle(null, 3);
+        SoundController.Instance.PlayMainGunSFX(1);
+        Assert.True(SoundController.Instance.mainGunAudioSource.isPlaying);
         Fire(true);
         Run(4);
         var air = Units("AirCraft")[0].GetComponent<AirCraft>();

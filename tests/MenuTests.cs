@@ -194,6 +194,12 @@ public class MenuTests : TestGame
         Assert.Equal("7500/10000", Text("Canvas/Header/EN"));
         Assert.Equal("0", Text("Canvas/ItemStorePage/EN25/Number"));
         Assert.Equal("Buy", Text("Canvas/ItemStorePage/EN25/ButtonBUY/Text"));
+        // Refills near the top stop at the total.
+        Data.CurrentHP = 1900;
+        UnityPlayer.Click(Find("Canvas/ItemStorePage/HP50/ButtonBUY"));
+        Assert.Equal("2000/2000", Text("Canvas/Header/HP"));
+        UnityPlayer.Click(Find("Canvas/ItemStorePage/EN50/ButtonBUY"));
+        Assert.Equal(10000, Data.CurrentEnergy);
         Click("Canvas/ItemStorePage/EN25/ButtonBUY");
         Assert.True(Active("Canvas/ShopPage"));
         Click("Canvas/ShopPage/Back");

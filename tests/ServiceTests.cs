@@ -32,6 +32,12 @@ public class ServiceTests : TestGame
         UnityPlayer.Step(0.1f);
         Assert.Equal("ab c\nde", text.text);
         Assert.True(done);
+
+        // A new text stops the one still appearing.
+        text.PlayText("xyz", TextAppearType.Letter);
+        text.PlayText("uv", TextAppearType.Letter);
+        UnityPlayer.Run(1);
+        Assert.Equal("uv", text.text);
     }
 
     [Fact]
@@ -53,6 +59,11 @@ public class ServiceTests : TestGame
         Assert.Equal("x y\n", text.text);
         text.ViewDone();
         Assert.Equal("x y\nz", text.text);
+
+        text.PlayText("xyz", TextAppearType.Letter);
+        text.PlayText("uv", TextAppearType.Letter);
+        UnityPlayer.Run(1);
+        Assert.Equal("uv", text.text);
     }
 
     [Fact]
@@ -192,5 +203,8 @@ public class ServiceTests : TestGame
         Load("0");
         Assert.Contains("[Firebase Analytics] event tutorial_begin (level=1)", Log);
         Assert.Contains("[Firebase Analytics] event tutorial_complete (level=1)", Log);
+        // The menu loaded again keeps one helper.
+        Run(0.1f);
+        Assert.Single(Object.FindObjectsOfType<FireBaseAllHelper>());
     }
 }

@@ -16,7 +16,7 @@ public static class MenuScene
 {
     public static void Create()
     {
-        // Kept across scenes by their own Awake; a second FireBaseAllHelper would not remove itself.
+        // Kept across scenes by their own Awake, which also removes a second copy.
         if (GoogleAds.Instance == null)
         {
             var ads = new GameObject("GoogleAds").AddComponent<GoogleAds>();
@@ -26,7 +26,7 @@ public static class MenuScene
             ads.FullId = "interstitial-id";
             ads.VideoId = "video-id";
         }
-        if (FireBaseAllHelper.Instance == null) new GameObject("FireBaseAllHelper").AddComponent<FireBaseAllHelper>();
+        new GameObject("FireBaseAllHelper").AddComponent<FireBaseAllHelper>();
         // Made before the canvas, so that they have started when PageManager plays the music and
         // shows the banner.
         Sounds.Controller();

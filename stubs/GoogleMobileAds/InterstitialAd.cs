@@ -41,6 +41,12 @@ namespace GoogleMobileAds.Api
             return loaded;
         }
 
+        /// <summary>Frees the ad: it is no longer loaded.</summary>
+        public void Destroy()
+        {
+            loaded = false;
+        }
+
         /// <summary>Opens and closes at once; does nothing if nothing is loaded.</summary>
         public void Show()
         {

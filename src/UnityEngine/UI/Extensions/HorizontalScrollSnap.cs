@@ -24,7 +24,7 @@ namespace UnityEngine.UI.Extensions
         {
             scrolRect = GetComponent<ScrollRect>();
             // One less than the child count, so with five children the stops are 0, 0.25, 0.5,
-            // 0.75 and 1; a single child makes this zero and the step below infinite.
+            // 0.75 and 1; a single child makes this zero, with no step between stops.
             NumOfItem = scrolRect.content.childCount - 1;
             contentRect = scrolRect.content;
             postions = new List<Vector2>();
@@ -37,7 +37,7 @@ namespace UnityEngine.UI.Extensions
                 postions.Add(contentRect.localPosition);
             }
             scrolRect.horizontalNormalizedPosition = 0;
-            delta = 1f / NumOfItem;
+            delta = NumOfItem > 0 ? 1f / NumOfItem : 0;
             ScaleItem();
         }
 
