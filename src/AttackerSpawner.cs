@@ -69,7 +69,7 @@ public class AttackerSpawner : GALSAROSingletonMonoBehaviour<AttackerSpawner>
             }
             else
             {
-                GameObject spawnGO = (entity.spawnObject.Spawn(spawnTransform, entity.positionSpawn));
+                GameObject spawnGO = entity.spawnObject.Spawn(spawnTransform, entity.positionSpawn);
                 IMove imove = spawnGO.GetComponent<IMove>();
                 // Each unit heads for a randomised point near the base so units do not all stack
                 // on one spot.

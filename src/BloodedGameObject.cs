@@ -24,7 +24,7 @@ public class BloodedGameObject : MonoBehaviour, ICanGetHit {
     protected virtual void Start() {
         if (this.isShowBloodBar) {
             GameObject bloodBarPrefab = GameObjectLoader.Instance.DictionaryGameObjects["BloodBar"];
-            GameObject b = ObjectPoolExtensions.Spawn(bloodBarPrefab);
+            GameObject b = bloodBarPrefab.Spawn();
             this.mBloodBar = b.GetComponent<BloodBar>();
         }
     }

@@ -149,7 +149,7 @@ public class ConversationMNG : MonoBehaviour {
         // Other lines advance to the next enum value after a short delay.
         LeanTween.delayedCall(0.8f, () => {
             this.currentConversationIndex++;
-            this.Show(((ConversationIndex)this.currentConversationIndex));
+            this.Show((ConversationIndex)this.currentConversationIndex);
         });
     }
 

@@ -30,7 +30,7 @@ public class DecoRandomer : MonoBehaviour {
 					continue;
 				}
 
-				GameObject decoGO = Instantiate (listDecoes[Random.Range(0,listDecoes.Count)],mTransform) as GameObject;
+				GameObject decoGO = Instantiate (listDecoes[Random.Range(0,listDecoes.Count)],mTransform);
 				SingleRandomDeco sr = decoGO.GetComponent<SingleRandomDeco>();
 				if (sr != null) {
 					sr.StartCreate ();

@@ -40,9 +40,9 @@ public class DefendBaseLevel : BloodedGameObject
     {
         base.Start();
 
-        gamePlayMenuController = GALSAROSingletonMonoBehaviour<GamePlayMenuController>.Instance;
+        gamePlayMenuController = GamePlayMenuController.Instance;
 		
-		soundController = GALSAROSingletonMonoBehaviour<SoundController> .Instance;
+		soundController = SoundController.Instance;
 		
 		StartCoroutine(CreateBase());
 	}
@@ -61,7 +61,7 @@ public class DefendBaseLevel : BloodedGameObject
 		baseLevel = userData.BaseLevel;
 
 		// Create main gun
-		var maingunGO = Instantiate(Resources.Load ("Prefabs/Guns/MainGunLV" + userData.MainGunLevel)as GameObject, funPosGO, true) as GameObject;
+		var maingunGO = Instantiate(Resources.Load ("Prefabs/Guns/MainGunLV" + userData.MainGunLevel)as GameObject, funPosGO, true);
 		mainGun = maingunGO.GetComponent<BaseGun>();
         mainGun.parentTrans = funPosGO.parent;
 
@@ -71,7 +71,7 @@ public class DefendBaseLevel : BloodedGameObject
             cr.targetTransform= mainGun.transform;
         }
         
-        GALSAROSingletonMonoBehaviour<RotateController>.Instance.SetTarget(mainGun.transform);
+        RotateController.Instance.SetTarget(mainGun.transform);
 
 		mainGun.dam = LVDesign.MainGunDam[userData.MainGunLevel-1];
 				
@@ -95,7 +95,7 @@ public class DefendBaseLevel : BloodedGameObject
 					CreateBKItem(canonPos);
 				}
 
-				var canonGO = Instantiate(Resources.Load ("Prefabs/Guns/CanonLV" + userData.CanonLevel)as GameObject, funPosGO, true) as GameObject;
+				var canonGO = Instantiate(Resources.Load ("Prefabs/Guns/CanonLV" + userData.CanonLevel)as GameObject, funPosGO, true);
 
 				canonGO.transform.position = canonPos;
 
@@ -120,7 +120,7 @@ public class DefendBaseLevel : BloodedGameObject
 					CreateBKItem(missileLauncherPos);
 				}
 
-				var missileLauncherGO = Instantiate(Resources.Load ("Prefabs/Guns/MissileLV" + userData.MissileLevel)as GameObject, funPosGO, true) as GameObject;
+				var missileLauncherGO = Instantiate(Resources.Load ("Prefabs/Guns/MissileLV" + userData.MissileLevel)as GameObject, funPosGO, true);
 
 				missileLauncherGO.transform.position = missileLauncherPos;
 
@@ -129,7 +129,7 @@ public class DefendBaseLevel : BloodedGameObject
 
                 // The scanner is parented to the launcher and hidden. ActiveScan shows it later
                 // through DefendBaseManager.airCraftScaner.
-                var scanGO = Instantiate(Resources.Load ("Prefabs/Guns/ScanAirCraft")as GameObject, funPosGO, true) as GameObject;
+                var scanGO = Instantiate(Resources.Load ("Prefabs/Guns/ScanAirCraft")as GameObject, funPosGO, true);
                 scanGO.transform.parent = missileLauncherGO.transform;
                 scanGO.transform.localPosition = Vector3.zero;
                 scanGO.SetActive(false);
@@ -201,7 +201,7 @@ public class DefendBaseLevel : BloodedGameObject
 
     void ConfigureAutoGun(int number, int level)
     {
-        var autoGun = Instantiate(Resources.Load("Prefabs/Guns/Auto_Gun") as GameObject, funPosGO, true) as GameObject;
+        var autoGun = Instantiate(Resources.Load("Prefabs/Guns/Auto_Gun") as GameObject, funPosGO, true);
 
         var autoGunComponent = autoGun.GetComponentInChildren<BaseGunAuto>();
      
@@ -221,7 +221,7 @@ public class DefendBaseLevel : BloodedGameObject
 
     void ConfigureAutoMissile(int number, int level)
     {
-        var autoMissile = Instantiate(Resources.Load("Prefabs/Guns/Auto_Missile") as GameObject, funPosGO, true) as GameObject;
+        var autoMissile = Instantiate(Resources.Load("Prefabs/Guns/Auto_Missile") as GameObject, funPosGO, true);
 
         var autoMissileComponent = autoMissile.GetComponentInChildren<BaseGunAuto>();
 
@@ -241,7 +241,7 @@ public class DefendBaseLevel : BloodedGameObject
 
     Transform CreateBKItem(Vector3 pos)
 	{
-		var bkItemMainGunGO = Instantiate(bkItemMainGun, funPosGO, true) as GameObject;
+		var bkItemMainGunGO = Instantiate(bkItemMainGun, funPosGO, true);
 		
 		bkItemMainGunGO.transform.localPosition = pos;
 		
@@ -280,7 +280,7 @@ public class DefendBaseLevel : BloodedGameObject
             var aea_script = destroyEffectGO.GetComponent<ExplodeArea>();
 
             aea_script.completeAction = () => {
-                    GALSAROSingletonMonoBehaviour<GameManager>.Instance.ShowResult(false);
+                    GameManager.Instance.ShowResult(false);
             };
 
         }

@@ -67,9 +67,9 @@ public class DefendBaseManager : GALSAROSingletonMonoBehaviour<DefendBaseManager
 		// The fire interval comes from the level table, indexed MainGunLevel-1.
 		mainShotInterval = LVDesign.MainGunSpeed[UserData.ReadData().MainGunLevel-1];
 		
-		gamePlayMenuController = GALSAROSingletonMonoBehaviour<GamePlayMenuController>.Instance;
+		gamePlayMenuController = GamePlayMenuController.Instance;
 		
-		soundController = GALSAROSingletonMonoBehaviour<SoundController>.Instance;
+		soundController = SoundController.Instance;
 
 		userData = UserData.ReadData ();
 
@@ -117,9 +117,9 @@ public class DefendBaseManager : GALSAROSingletonMonoBehaviour<DefendBaseManager
         // With timeScale 0, Time.deltaTime is 0, so the fire timer stops until timeScale is
         // restored.
         Time.timeScale = 0f;
-        var pauseMenu = Instantiate(Resources.Load("Menu/PauseMenu")as GameObject, gamePlayMenuController.transform.parent, false) as GameObject;
+        var pauseMenu = Instantiate(Resources.Load("Menu/PauseMenu")as GameObject, gamePlayMenuController.transform.parent, false);
 
-        (pauseMenu.GetComponent<RectTransform>()).anchoredPosition = Vector3.zero;
+        pauseMenu.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
         pauseMenu.GetComponent<PauseMenu>().SetMessageAutoShow("Out of energy view ads to get more.");
 
     }

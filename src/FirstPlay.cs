@@ -18,8 +18,7 @@ public class FirstPlay : GALSAROSingletonMonoBehaviour<FirstPlay>
         // attack enemy auto
         PageManager.isRunning = true;
         StartCoroutine(StartAuto());
-        var chatPlay = Instantiate(Resources.Load("Prefabs/Menu/Conversation") as GameObject, GamePlayMenuController.Instance.transform.parent)
-            as GameObject;
+        var chatPlay = Instantiate(Resources.Load("Prefabs/Menu/Conversation") as GameObject, GamePlayMenuController.Instance.transform.parent);
         chatPlay.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
         chatPlay.GetComponent<RectTransform>().localScale = Vector3.one;
         // Puts the tutorial popups above all others.

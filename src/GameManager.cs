@@ -68,13 +68,13 @@ public class GameManager : GALSAROSingletonMonoBehaviour<GameManager>
         // first so no new attacker arrives after the result.
         if (Input.GetKeyDown(KeyCode.F))
         {
-            GALSAROSingletonMonoBehaviour<AttackerSpawner>.Instance.SetPauserSpawn(true);
+            AttackerSpawner.Instance.SetPauserSpawn(true);
             ShowResult(true);
         }
 
         if (Input.GetKeyDown(KeyCode.T))
         {
-            GALSAROSingletonMonoBehaviour<AttackerSpawner>.Instance.SetPauserSpawn(true);
+            AttackerSpawner.Instance.SetPauserSpawn(true);
             PlayerPrefs.SetInt("FinishTutorial", 2);
             ShowResult(true);
         }
@@ -85,7 +85,7 @@ public class GameManager : GALSAROSingletonMonoBehaviour<GameManager>
             // game.
             if (PopupMenu.topPopupLevel == 0)
             {
-                GALSAROSingletonMonoBehaviour<GamePlayMenuController>.Instance.OnPause();
+                GamePlayMenuController.Instance.OnPause();
             }
         }
     }
@@ -127,7 +127,7 @@ public class GameManager : GALSAROSingletonMonoBehaviour<GameManager>
     {
         if (attackerSpawner == null)
         {
-            attackerSpawner = GALSAROSingletonMonoBehaviour<AttackerSpawner>.Instance;
+            attackerSpawner = AttackerSpawner.Instance;
         }
 
         totalEnemyDown ++;
@@ -160,7 +160,7 @@ public class GameManager : GALSAROSingletonMonoBehaviour<GameManager>
         if (attackerSpawner.IsFinishSpawnObject)
             if (ListTransformAttackers.Count == 0)
             {
-                LeanTween.delayedCall((2), () => ShowResult(GALSAROSingletonMonoBehaviour<DefendBaseManager>.Instance.defendBaseLevel.CurrentHP>0 ));
+                LeanTween.delayedCall(2, () => ShowResult(DefendBaseManager.Instance.defendBaseLevel.CurrentHP>0 ));
             }
     }
 
@@ -178,7 +178,7 @@ public class GameManager : GALSAROSingletonMonoBehaviour<GameManager>
         hasResult = true;
 
         var go = Instantiate(Resources.Load<GameObject>("Menu/ResultMenu"),
-            GALSAROSingletonMonoBehaviour<GamePlayMenuController>.Instance.transform.parent, false) as GameObject;
+            GamePlayMenuController.Instance.transform.parent, false);
 
         var rec = go.GetComponent<RectTransform>();
         rec.anchoredPosition = Vector3.zero;

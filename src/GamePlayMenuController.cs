@@ -33,7 +33,7 @@ public class GamePlayMenuController : GALSAROSingletonMonoBehaviour<GamePlayMenu
         GoogleAnalyticsV4.instance.LogScreen("PauseMenu");
         Time.timeScale = 0.0f;
         var pauseMenuPrefab = Resources.Load("Menu/PauseMenu") as GameObject;
-        GameObject pauseMenuGO = Instantiate(pauseMenuPrefab, this.transform.parent, false) as GameObject;
+        GameObject pauseMenuGO = Instantiate(pauseMenuPrefab, this.transform.parent, false);
         var pauseMenuRectTransform = pauseMenuGO.GetComponent<RectTransform>();
         pauseMenuRectTransform.anchoredPosition = Vector3.zero;
     }

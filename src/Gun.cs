@@ -142,7 +142,7 @@ public class Gun : MonoBehaviour, ICanGetHit {
 
 					if (shotEffect != null)
 					{
-						var ob = shotEffect.Spawn(mTransform, projectilePos); ;
+						var ob = shotEffect.Spawn(mTransform, projectilePos);
 						ob.transform.localPosition = listProjectilePositionsSpawn[index];
 						var script = ob.GetComponent<SpriteAnimator>();
 						if (script != null)

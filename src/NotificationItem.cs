@@ -32,7 +32,7 @@ public class NotificationItem : MonoBehaviour
         Rect.anchoredPosition = new Vector2(Rect.anchoredPosition.x, Rect.sizeDelta.y);
         TxtMessage.text = message;
 
-        LeanTween.move(Rect, (Vector3)DefaultPosition, 0.3f).setEase(LeanTweenType.easeOutQuad).setIgnoreTimeScale(true).setOnComplete(() =>
+        LeanTween.move(Rect, DefaultPosition, 0.3f).setEase(LeanTweenType.easeOutQuad).setIgnoreTimeScale(true).setOnComplete(() =>
         {
             // Both exit tweens wait one second, which is how long the message stays fully shown.
             LeanTween.alphaCanvas(CanvasGroup, 0, 0.3f).setDelay(1).setIgnoreTimeScale(true);

@@ -100,7 +100,7 @@ public class PauseMenu : PopupMenu
 
     public void OnAbortClick()
     {
-        GameObject go = Instantiate(Resources.Load("Menu/ConfirmAbortMenu") as GameObject, transform.parent, false) as GameObject;
+        GameObject go = Instantiate(Resources.Load("Menu/ConfirmAbortMenu") as GameObject, transform.parent, false);
         go.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
     }
 

@@ -219,7 +219,7 @@ public class Purchaser : MonoBehaviour, IStoreListener {
         {
             Debug.Log(string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));
             // The consumable item has been successfully purchased, add the pack's coins to the player's gold.
-			GALSAROSingletonMonoBehaviour<DebugManager>.Instance.debugText.text = string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id);
+			DebugManager.Instance.debugText.text = string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id);
 			userData.Gold += PageManager.Instance.Shop.Coin_Infor[0].Value;
 			PageManager.Instance.OnGoldChange();
 			NotificationManager.Instance.ShowMessage("Buy Successed \"" + PageManager.Instance.Shop.Coin_Infor[0].Value + " coin\"");

@@ -53,10 +53,10 @@ public class ResultMenu : PopupMenu
         int totalEnemyDown = GameManager.Instance.totalEnemyDown;
 
         // count result
-        LeanTween.value(base.gameObject, e => textTotalMoneyGain.text = ((int)e).ToString(), 0f, (float)totalMoneyGain, 1f).setDelay(1.0f);
-        LeanTween.value(base.gameObject, e => textTotalEnemyDown.text = ((int)e).ToString(), 0f, (float)totalEnemyDown, 1f).setDelay(4.0f);
-        LeanTween.value(base.gameObject, e => textTotalEnergySpent.text = ((int)e).ToString(), 0f, (float)totalEnergySpent, 1f).setDelay(5.0f);
-        LeanTween.value(base.gameObject, e => textTotalHPLost.text = ((int)e).ToString(), 0f, (float)totalHPLost, 1f).setDelay(6.0f);
+        LeanTween.value(gameObject, e => textTotalMoneyGain.text = ((int)e).ToString(), 0f, totalMoneyGain, 1f).setDelay(1.0f);
+        LeanTween.value(gameObject, e => textTotalEnemyDown.text = ((int)e).ToString(), 0f, totalEnemyDown, 1f).setDelay(4.0f);
+        LeanTween.value(gameObject, e => textTotalEnergySpent.text = ((int)e).ToString(), 0f, totalEnergySpent, 1f).setDelay(5.0f);
+        LeanTween.value(gameObject, e => textTotalHPLost.text = ((int)e).ToString(), 0f, totalHPLost, 1f).setDelay(6.0f);
 
         // Money is added straight away, before the count-up animation ends, so leaving early still
         // keeps the reward.

@@ -39,8 +39,7 @@ public class StageLoader : MonoBehaviour
 
         // Picks one of Battle1 to Battle6 at random; Random.Range on ints excludes the upper bound
         // 6, so the offset is 0 to 5.
-        GALSAROSingletonMonoBehaviour<SoundController>.Instance.PlayBGM((SoundController.BGMTrack)(
-            (int)SoundController.BGMTrack.Battle1 + Random.Range(0, 6)));
+        SoundController.Instance.PlayBGM(SoundController.BGMTrack.Battle1 + Random.Range(0, 6));
 
         // Stage 0 also gets the first-play component.
         if (currentStage == 0)
@@ -57,16 +56,14 @@ public class StageLoader : MonoBehaviour
     {
         // The map file is named "fmap" plus the stage number under the component's map path.
         tiledMap.MapTMX = Instantiate(
-                Resources.Load(tiledMap.MapTMXPath + "fmap" + currentStage) as TextAsset) as
-            TextAsset;
+                Resources.Load(tiledMap.MapTMXPath + "fmap" + currentStage) as TextAsset);
 
         tiledMap.LoadMap();
 
         // Decoration and spawner prefabs are chosen per stage and event, e.g. stage 2 event 1
         // loads "Deco2-1" and "ASLV2-1".
         var deco = Instantiate(
-                Resources.Load("GameMaps/Dynamic/Deco" + currentStage + "-" + currentEvent) as GameObject)
-            as GameObject;
+                Resources.Load("GameMaps/Dynamic/Deco" + currentStage + "-" + currentEvent) as GameObject);
         deco.transform.parent = mTransform;
         var decoRandomers = deco.GetComponentsInChildren<DecoRandomer>();
         for (var i = 0; i < decoRandomers.Length; i++)
@@ -74,14 +71,14 @@ public class StageLoader : MonoBehaviour
             decoRandomers[i].CreateDeco();
         }
 
-        var road = Instantiate(Resources.Load("GameMaps/Static/road" + currentStage) as GameObject) as GameObject;
+        var road = Instantiate(Resources.Load("GameMaps/Static/road" + currentStage) as GameObject);
         road.transform.parent = mTransform;
 
 
         AstarPath.active.Scan();
 
         var spawners = Instantiate(
-            Resources.Load("GameMaps/Dynamic/ASLV" + currentStage + "-" + currentEvent) as GameObject) as GameObject;
+            Resources.Load("GameMaps/Dynamic/ASLV" + currentStage + "-" + currentEvent) as GameObject);
         spawners.transform.parent = mTransform;
 
         var eventResult = new BattleResultData.EventResult();

@@ -10,7 +10,7 @@ public class TargetFinder : MonoBehaviour
     private GameManager gameManager;
 
     void Start () {
-        gameManager = GALSAROSingletonMonoBehaviour<GameManager>.Instance;
+        gameManager = GameManager.Instance;
         StartCoroutine("ScanTarget");
     }
 

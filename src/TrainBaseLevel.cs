@@ -44,7 +44,7 @@ public class TrainBaseLevel : BloodedGameObject {
         // Gun levels are 1-based: the prefab name uses the level and the damage tables are indexed
         // with level - 1, so a level of 0 would read index -1.
         var mainGunPrefab = Resources.Load("Prefabs/Guns/MainGunLV" + trainManager.mainGunLV) as GameObject;
-        GameObject maingunGO = Instantiate(mainGunPrefab, this.mTransform, true) as GameObject;
+        GameObject maingunGO = Instantiate(mainGunPrefab, this.mTransform, true);
         maingunGO.transform.localPosition = this.mainGunPos;
         this.mainGun = maingunGO.GetComponent<BaseGun>();
         this.mainGun.parentTrans = this.mTransform.parent;
@@ -59,7 +59,7 @@ public class TrainBaseLevel : BloodedGameObject {
         // its fire button into place.
         LeanTween.delayedCall(1.0f, () => {
             var canonPrefab = Resources.Load("Prefabs/Guns/CanonLV" + trainManager.cannonLV) as GameObject;
-            GameObject cannonGO = Instantiate(canonPrefab, this.mTransform, true) as GameObject;
+            GameObject cannonGO = Instantiate(canonPrefab, this.mTransform, true);
             cannonGO.transform.localPosition = canonPos;
             this.canonGun = cannonGO.GetComponent<BaseGun>();
             this.canonGun.dam = LVDesign.MainCannonDam[trainManager.cannonLV - 1];
@@ -71,13 +71,13 @@ public class TrainBaseLevel : BloodedGameObject {
 
         LeanTween.delayedCall(1.0f, () => {
             var missilePrefab = Resources.Load("Prefabs/Guns/MissileLV" + trainManager.missileLV) as GameObject;
-            GameObject missileGO = Instantiate(missilePrefab, this.mTransform, true) as GameObject;
+            GameObject missileGO = Instantiate(missilePrefab, this.mTransform, true);
             missileGO.transform.localPosition = this.missileLauncherPos;
             this.missileLauncher = missileGO.GetComponent<BaseGun>();
             this.missileLauncher.parentTrans = this.mTransform.parent;
 
             var airCraftSlanerPrefab = Resources.Load("Prefabs/Guns/ScanAirCraft") as GameObject;
-            GameObject aircraftScanerGO = Instantiate(airCraftSlanerPrefab, this.mTransform, true) as GameObject;
+            GameObject aircraftScanerGO = Instantiate(airCraftSlanerPrefab, this.mTransform, true);
             // Parented to the launcher and zeroed so the scanner sits on the launcher and moves
             // with it; it starts hidden until the manager turns it on.
             aircraftScanerGO.transform.parent = missileGO.transform;
@@ -140,13 +140,13 @@ public class TrainBaseLevel : BloodedGameObject {
         trainManager.StopTrain();
 
         if (destroyEffect != null) {
-            GameObject explodeEffect1 = ObjectPoolExtensions.Spawn(destroyEffect, this.mTransform);
+            GameObject explodeEffect1 = destroyEffect.Spawn(this.mTransform);
             var ex1 = explodeEffect1.GetComponent<ExplodeArea>();
             // The result menu opens only when the explosion effect finishes, and only if a destroy
             // effect is set.
             ex1.completeAction = () => {
                 var resultPrefab = Resources.Load("Menu/TrainResultMenu") as GameObject;
-                GameObject resultGO = Instantiate(resultPrefab, TrainGamePlayMenu.Instance.transform.parent, false) as GameObject;
+                GameObject resultGO = Instantiate(resultPrefab, TrainGamePlayMenu.Instance.transform.parent, false);
                 var resultRectTranform = resultGO.GetComponent<RectTransform>();
                 resultRectTranform.anchoredPosition = Vector3.zero;
             };

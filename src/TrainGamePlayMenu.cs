@@ -30,7 +30,7 @@ public class TrainGamePlayMenu : GALSAROSingletonMonoBehaviour<TrainGamePlayMenu
 		// The pause pop-up's Hide sets timeScale back to 1; its slide-in ignores time scale, so it
 		// still animates while the game is paused.
 		Time.timeScale = 0;
-		GameObject go = Instantiate(Resources.Load("Menu/TrainPauseMenu") as GameObject, transform.parent, false) as GameObject;
+		GameObject go = Instantiate(Resources.Load("Menu/TrainPauseMenu") as GameObject, transform.parent, false);
 		go.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
 	}
 

@@ -30,14 +30,14 @@ public class TutorialLoader : MonoBehaviour {
 
         //Rotate
         if (UserData.StageSelect == 0 && UserData.EventSelect == 1) {
-            var tutorial = Instantiate(Resources.Load("Menu/Tutorial") as GameObject, GamePlayMenuController.Instance.transform.parent, false) as GameObject;
+            var tutorial = Instantiate(Resources.Load("Menu/Tutorial") as GameObject, GamePlayMenuController.Instance.transform.parent, false);
             var tutorialManager = tutorial.GetComponent<TutorialManager>();
             tutorialManager.StartRotateTutorial();
         }
 
         //MainShot
         if (UserData.StageSelect == 1 && UserData.EventSelect == 1 && PlayerPrefs.GetInt("ShotTutorial", 0) == 0) {
-            var tutorial = Instantiate(Resources.Load("Menu/Tutorial") as GameObject, GamePlayMenuController.Instance.transform.parent, false) as GameObject;
+            var tutorial = Instantiate(Resources.Load("Menu/Tutorial") as GameObject, GamePlayMenuController.Instance.transform.parent, false);
             var tutorialManager = tutorial.GetComponent<TutorialManager>();
             tutorialManager.StartMainShotTutorial();
             // The flag is set at start, so leaving mid-tutorial still counts as shown.
@@ -50,7 +50,7 @@ public class TutorialLoader : MonoBehaviour {
             UserData.ReadData().CanonLevel = 1;
             UserData.SaveData();
             PlayerPrefs.SetString("Cannon", string.Format("{0},{1}", true, 1));
-            var cannonTutorial = Instantiate(Resources.Load("Menu/Tutorial") as GameObject, GamePlayMenuController.Instance.transform.parent, false) as GameObject;
+            var cannonTutorial = Instantiate(Resources.Load("Menu/Tutorial") as GameObject, GamePlayMenuController.Instance.transform.parent, false);
             var cannonTutorialManager = cannonTutorial.GetComponent<TutorialManager>();
             cannonTutorialManager.StartCannonShotTutorial();
             PlayerPrefs.SetInt("CannonTutorial", 1);
@@ -62,7 +62,7 @@ public class TutorialLoader : MonoBehaviour {
             UserData.ReadData().MissileLevel = 1;
             UserData.SaveData();
             PlayerPrefs.SetString("Missile", string.Format("{0},{1}", true, 1));
-            var missileTutorial = Instantiate(Resources.Load("Menu/Tutorial") as GameObject, GamePlayMenuController.Instance.transform.parent, false) as GameObject;
+            var missileTutorial = Instantiate(Resources.Load("Menu/Tutorial") as GameObject, GamePlayMenuController.Instance.transform.parent, false);
             var missileTutorialManager = missileTutorial.GetComponent<TutorialManager>();
             missileTutorialManager.StartMissileShotTutorial();
             PlayerPrefs.SetInt("MissileTutorial", 1);

@@ -72,7 +72,7 @@ public class TutorialManager : MonoBehaviour {
             bg.SetActive(false);
 
             phoneTilt.SetActive(true);
-            GALSAROSingletonMonoBehaviour<RotateController>.Instance.SetIsUsingTiltControl(true, false);
+            RotateController.Instance.SetIsUsingTiltControl(true, false);
             LeanTween.rotateZ(phoneTilt, 60, .75f).setLoopPingPong(4).setOnComplete(() => {
                 phoneTilt.SetActive(false);
 

@@ -33,7 +33,7 @@ namespace UnityEngine.UI.Extensions
             {
                 // Each stop's content position is recorded by moving the scroll there; the view is
                 // put back to the start afterwards.
-                scrolRect.horizontalNormalizedPosition = (float)i / (float)NumOfItem;
+                scrolRect.horizontalNormalizedPosition = (float)i / NumOfItem;
                 postions.Add(contentRect.localPosition);
             }
             scrolRect.horizontalNormalizedPosition = 0;
