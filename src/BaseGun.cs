@@ -28,7 +28,6 @@ public class BaseGun : MonoBehaviour {
 		spriteRenderer = GetComponent<SpriteRenderer>();
 		mTransform = transform;
 		camera = Camera.main;
-		spriteRenderer = GetComponent<SpriteRenderer>();
 	}
 
 	protected virtual void Start () {

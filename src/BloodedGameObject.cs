@@ -24,8 +24,7 @@ public class BloodedGameObject : MonoBehaviour, ICanGetHit {
     protected virtual void Start() {
         if (this.isShowBloodBar) {
             GameObject bloodBarPrefab = GameObjectLoader.Instance.DictionaryGameObjects["BloodBar"];
-            GameObject b = bloodBarPrefab.Spawn();
-            this.mBloodBar = b.GetComponent<BloodBar>();
+            this.mBloodBar = bloodBarPrefab.Spawn().GetComponent<BloodBar>();
         }
     }
 

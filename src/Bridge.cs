@@ -28,9 +28,8 @@ public class Bridge : MonoBehaviour, ICanGetHit {
 	public void SetIsThrough()
 	{
 		gameObject.layer = LayerMask.NameToLayer ("Attacker");
-		var curStar = AstarPath.active;
 		// Rescans the whole A* graph so paths can cross once the bridge is on the Attacker layer.
-		curStar.Scan ();
+		AstarPath.active.Scan ();
 	}
 
 	private void OnTriggerEnter2D(Collider2D col)

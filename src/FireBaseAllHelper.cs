@@ -122,7 +122,6 @@ public class FireBaseAllHelper : GALSAROSingletonMonoBehaviour<FireBaseAllHelper
         FirebaseApp.DefaultInstance.SetEditorDatabaseUrl("https://game-database.example/"); 
 
         // Get the root reference location of the database.
-        FirebaseApp app = Firebase.FirebaseApp.DefaultInstance;
         reference = Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference;
     }   
 

@@ -8,8 +8,6 @@ public class GALSAROSingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBeha
 		get {
 			if (instance == null) {
 				instance = (T)FindObjectOfType (typeof(T));
-				if (instance == null) {
-				}
 			}
 			return instance;
 		}

@@ -169,8 +169,7 @@ public class GameManager : GALSAROSingletonMonoBehaviour<GameManager>
         if (hasResult) return;
         achievementManager.SaveArchievement();
 
-        var endTime = Time.time;
-        var timingInSec = endTime - StartTime;
+        var timingInSec = Time.time - StartTime;
 
         // Play time is sent in milliseconds, e.g. 83.4 s becomes 83400, labelled as stage.event.
         GoogleAnalyticsV4.instance.LogTiming("Play", Convert.ToInt64(timingInSec*1000),

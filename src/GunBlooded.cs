@@ -20,8 +20,7 @@ public class GunBlooded : Gun {
 		base.Start();
 		// Requires a "BloodBar" entry in the loader dictionary; a missing key throws here.
 		var prefab = GameObjectLoader.Instance.DictionaryGameObjects["BloodBar"];
-		var object1 = prefab.Spawn();
-		mBloodBar = object1.GetComponent<BloodBar>();
+		mBloodBar = prefab.Spawn().GetComponent<BloodBar>();
 		mBloodBar.Init(mTransform, 0.5f, 1f);
 	}
 

@@ -86,14 +86,12 @@ public class MissileShadow : MonoBehaviour
         if (target == null) return;
         // A target must carry an AirCraftShadow; a null target is ignored and keeps the straight
         // flight.
-        var tgShadow = target.GetComponent<AirCraftShadow>().shadowTransform;
-        targetShadowTransform = tgShadow;
+        targetShadowTransform = target.GetComponent<AirCraftShadow>().shadowTransform;
         targetTransform = target;
     }
     /////////////////////////////////////////////////////
     private void OnTriggerEnter2D(Collider2D col)
     {
-        var colTag = col.tag;
         // Only the assigned target counts; other colliders are passed through.
         if (!col.transform.Equals(targetTransform)) return;
         var justHit = col.GetComponent<ICanGetHit>();

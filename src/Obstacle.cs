@@ -18,7 +18,7 @@ public class Obstacle : BloodedGameObject {
 		if (destroyEffect != null) {
 			// Spawned at localPosition under the same parent, so the effect lands at the
 			// obstacle's spot.
-			var go = destroyEffect.Spawn (mTransform.parent , mTransform.localPosition);
+			destroyEffect.Spawn (mTransform.parent , mTransform.localPosition);
 		}
 		gameObject.Recycle ();
     }

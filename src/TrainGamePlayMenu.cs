@@ -44,7 +44,6 @@ public class TrainGamePlayMenu : GALSAROSingletonMonoBehaviour<TrainGamePlayMenu
 
         LeanTween.move(rct, rct.anchoredPosition + new Vector2(63, 0), 0.4f).setDelay(0.8f).setEase(LeanTweenType.easeInQuart);
 
-        float totalEnergy = UserData.GetTotalEnergy();
 		float totalHP = UserData.GetTotalHP();
 
 		// The HP bar fills from 0 to the current HP over 1 s after a 2 s delay; dividing by the

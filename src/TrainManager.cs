@@ -103,7 +103,7 @@ public class TrainManager : GALSAROSingletonMonoBehaviour<TrainManager>
 		speed = .3f;
 		velocity = new Vector3 (0, speed, 0);
 
-        AnalyticsResult result = Analytics.CustomEvent("Game Start", new Dictionary<string, object>
+        Analytics.CustomEvent("Game Start", new Dictionary<string, object>
        {
           { "potions", 3 },
           { "coins", 100 },

@@ -77,7 +77,7 @@ public class TrainMapGenerator : GALSAROSingletonMonoBehaviour<TrainMapGenerator
             // about ±5.5, with a random side.
             Vector3 position = new Vector3(index + 1.5f + Random.Range(-0.2f, 0.2f), trainTransform.position.y + 10, 0f);
 			position.x = Random.Range (0, 2) == 1 ? position.x : -position.x;
-			GameObject bunkerGO = listAttackObject [index].Spawn (Transform, position);
+			listAttackObject [index].Spawn (Transform, position);
 		}
 	}
 

@@ -69,7 +69,6 @@ namespace UnityEngine.UI.Extensions
             // Rounds the drag end position to the nearest stop, e.g. 0.6 with four steps gives
             // 2.4, so stop 2.
             nearItem = Mathf.RoundToInt(scrolRect.horizontalNormalizedPosition * NumOfItem);
-            nearItem = Mathf.RoundToInt(scrolRect.horizontalNormalizedPosition * NumOfItem);
             nearItem = Mathf.Clamp(nearItem, 0, NumOfItem);
 
             target = nearItem * delta;
