@@ -91,14 +91,14 @@ public  class AchievementsManager
 		_achievementKeeper = new Dictionary<AchievementType, int> ();
 		if (EventKeeper.Length > 0)
 		{
-			string[] temp = EventKeeper.Split(',');
+			string[] entries = EventKeeper.Split(',');
 
-			for(int i = 0; i < temp.Length; i++)
+			for(int i = 0; i < entries.Length; i++)
 			{
 
-				string[] temp2 = temp[i].Split(' ');
+				string[] entry = entries[i].Split(' ');
 
-				_achievementKeeper.Add((AchievementType)int.Parse(temp2[0]), int.Parse(temp2[1]));
+				_achievementKeeper.Add((AchievementType)int.Parse(entry[0]), int.Parse(entry[1]));
 
 			}
 

@@ -82,9 +82,9 @@ public class AttackerSpawner : GALSAROSingletonMonoBehaviour<AttackerSpawner>
         }
     }
 
-    public void SetPauserSpawn(bool isSpawn)
+    public void SetPauserSpawn(bool isPause)
     {
-        this.isPauseSpawn = isSpawn;
+        this.isPauseSpawn = isPause;
     }
 
     public void SortByDelay()

@@ -81,7 +81,7 @@ public class BaseGun : MonoBehaviour {
 	}
 
 		
-	public void Shot (Transform transform) {
+	public void Shot (Transform target) {
 		for (int i = 0; i < listProjectilePositionsSpawn.Count; i++) {
 			// Copy the loop index so each delayed closure keeps its own muzzle rather than the
 			// final loop value.
@@ -102,7 +102,7 @@ public class BaseGun : MonoBehaviour {
 				// Projectile prefab gives null here.
 				var missle = p.GetComponent<MissileShadow>();
 				missle.Damage = dam;
-				missle.SetTarget(transform);
+				missle.SetTarget(target);
 
 				MakeShotEffect(index);
 

@@ -25,10 +25,10 @@ public class CasterIndicator : MonoBehaviour {
 
 	public void SetSize (float size) {
 		diameter = size;
-		var s = spriteRenderer.sprite.rect.width;
+		var spriteWidth = spriteRenderer.sprite.rect.width;
 		// Assumes 100 pixels per unit: a 200-pixel sprite with diameter 3 gets scale 3 * 100 / 200
 		// = 1.5.
-		var scaleSize = diameter*100/s;
+		var scaleSize = diameter*100/spriteWidth;
 		mTransform.localScale = new Vector3(scaleSize,scaleSize,1);
 	}
 

@@ -135,10 +135,10 @@ public class ChooseTrainButton : MonoBehaviour
         }
         // Seconds since the last play; a saved time in the future gives a negative number and so a
         // cooldown over ten minutes.
-        double a = (DateTime.Now - Convert.ToDateTime(str)).TotalSeconds;
-        print(a);
+        double elapsedSeconds = (DateTime.Now - Convert.ToDateTime(str)).TotalSeconds;
+        print(elapsedSeconds);
 
-        if (a >= 600)
+        if (elapsedSeconds >= 600)
         {
             CanPlay = true;
             txtUnlock.gameObject.SetActive(false);
@@ -148,7 +148,7 @@ public class ChooseTrainButton : MonoBehaviour
         {
             // Whole seconds are dropped from the elapsed time, so 100.7 seconds played gives 500
             // left.
-            countDownTime = 600 - (int)a;
+            countDownTime = 600 - (int)elapsedSeconds;
             CanPlay = false;
             txtUnlock.gameObject.SetActive(true);
         }

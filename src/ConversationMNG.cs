@@ -11,7 +11,7 @@ public class ConversationMNG : MonoBehaviour {
     public TMPAutoText contentText;
     public RectTransform fg;
 
-    RectTransform mRectranTransform;
+    RectTransform mRectTransform;
 
     DefendBaseLevel defendBaseLevel;
 
@@ -32,7 +32,7 @@ public class ConversationMNG : MonoBehaviour {
     public Dictionary<ConversationIndex, string> conversationDict = new Dictionary<ConversationIndex, string>();
 
     private void Awake() {
-        this.mRectranTransform = this.fg;
+        this.mRectTransform = this.fg;
     }
 
     private void Start() {
@@ -80,18 +80,18 @@ public class ConversationMNG : MonoBehaviour {
 
     private void Show(ConversationIndex index) {
         canClick = false;
-        LeanTween.moveY(mRectranTransform, 50, 0.5f).setOnComplete(() => {
+        LeanTween.moveY(mRectTransform, 50, 0.5f).setOnComplete(() => {
             this.currentConversationIndex = (int)index;
             var content = conversationDict[index];
-            string[] ss = content.Split(new char[] { '#' });
-            var i = int.Parse(ss[0]);
-            if (i == 0) {
+            string[] parts = content.Split(new char[] { '#' });
+            var side = int.Parse(parts[0]);
+            if (side == 0) {
                 this.titleText.alignment = TextAlignmentOptions.TopLeft;
             } else {
                 this.titleText.alignment = TextAlignmentOptions.TopRight;
             }
-            this.titleText.text = ss[1];
-            this.contentText.PlayText(ss[2], TextAppearType.Word);
+            this.titleText.text = parts[1];
+            this.contentText.PlayText(parts[2], TextAppearType.Word);
             // Once the text has fully appeared the game pauses until a click, and only then are
             // clicks accepted.
             this.contentText.OnComplete = () => {
@@ -186,7 +186,7 @@ public class ConversationMNG : MonoBehaviour {
 
     public void Hide() {
         this.canClick = false;
-        LeanTween.moveY(this.mRectranTransform, -80, 0.5f).setOnComplete(() => {
+        LeanTween.moveY(this.mRectTransform, -80, 0.5f).setOnComplete(() => {
             this.titleText.text = string.Empty;
             this.contentText.text = string.Empty;
         });

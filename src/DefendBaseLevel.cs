@@ -277,9 +277,9 @@ public class DefendBaseLevel : BloodedGameObject
         if(destroyEffect != null)
         {
             var destroyEffectGO = destroyEffect.Spawn(funPosGO);
-            var aea_script = destroyEffectGO.GetComponent<ExplodeArea>();
+            var explodeArea = destroyEffectGO.GetComponent<ExplodeArea>();
 
-            aea_script.completeAction = () => {
+            explodeArea.completeAction = () => {
                     GameManager.Instance.ShowResult(false);
             };
 

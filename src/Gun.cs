@@ -74,7 +74,7 @@ public class Gun : MonoBehaviour, ICanGetHit {
 		mTransform.rotation = q;
 	}
 
-	public void Shot (Transform transform) {
+	public void Shot (Transform target) {
 		for (int i = 0; i < listProjectilePositionsSpawn.Count; i++) {
 			var index = i;
 			// Muzzles fire 0.2 s apart: three offsets fire at 0, 0.2 and 0.4 seconds.
@@ -86,11 +86,11 @@ public class Gun : MonoBehaviour, ICanGetHit {
 						var projectilePos = VectorUltility.RotatePointAroundPivot(listProjectilePositionsSpawn[index] + mTransform.position, mTransform.position, mTransform.eulerAngles);
 							var p = projectTile
 							.Spawn(stageTrans,projectilePos,mTransform.rotation);
-						var ge1 = p.GetComponent<Projectile>();
-						ge1.StartMoving(transform);
+						var projectile = p.GetComponent<Projectile>();
+						projectile.StartMoving(target);
 						// Damage is set after StartMoving; it must be read later than
 						// that call to take effect.
-						ge1.Damage = dam;
+						projectile.Damage = dam;
 					};
 					if (shotEffect != null)
 					{
@@ -136,9 +136,9 @@ public class Gun : MonoBehaviour, ICanGetHit {
 					var projectilePos = VectorUltility.RotatePointAroundPivot(listProjectilePositionsSpawn[index] + mTransform.position, mTransform.position, mTransform.eulerAngles);
 					var p = projectTile
 						.Spawn(stageTrans,projectilePos,mTransform.rotation);
-					var ge1 = p.GetComponent<Projectile>();
-					ge1.StartMoving(destination);
-					ge1.Damage = dam;
+					var projectile = p.GetComponent<Projectile>();
+					projectile.StartMoving(destination);
+					projectile.Damage = dam;
 
 					if (shotEffect != null)
 					{

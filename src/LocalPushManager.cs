@@ -16,9 +16,9 @@ public class LocalPushManager {
     }
 
     /// <summary>
-    /// Despite the name, this cancels every scheduled local notification.
+    /// Cancels every scheduled local notification.
     /// </summary>
-    public static void CallAllPushLocal() {
+    public static void CancelAllPushLocal() {
         AndroidNotificationManager notManager = Singleton<AndroidNotificationManager>.Instance;
         notManager.CancelAllLocalNotifications();
     }

@@ -150,13 +150,13 @@ public class Soldier : BloodedGameObject, IMove, IShot
 
         GameManager.Instance.RemoveAttacker(this.mTransform);
 
-        float x = this.mTransform.position.sqrMagnitude;
+        float sqrDistance = this.mTransform.position.sqrMagnitude;
         // Volume falls with squared distance from the origin: at 0 it is 1.0, at 72.5 it is 0.55,
         // at 145 it is 0.1, and beyond that it is lower still.
-        float a = (1f - x/145f)*0.9f + 0.1f;
-        Debug.Log(x + " " + a);
+        float volume = (1f - sqrDistance/145f)*0.9f + 0.1f;
+        Debug.Log(sqrDistance + " " + volume);
         // Picks one of the four tracks from Death1 on.
-        SoundController.Instance.PlaySFX(SoundController.SFXTrack.Death1 + UnityEngine.Random.Range(0,4), a);
+        SoundController.Instance.PlaySFX(SoundController.SFXTrack.Death1 + UnityEngine.Random.Range(0,4), volume);
         this.gameObject.Recycle();
     }
 

@@ -140,11 +140,11 @@ public class TrainBaseLevel : BloodedGameObject {
         trainManager.StopTrain();
 
         if (destroyEffect != null) {
-            GameObject explodeEffect1 = destroyEffect.Spawn(this.mTransform);
-            var ex1 = explodeEffect1.GetComponent<ExplodeArea>();
+            GameObject explodeEffect = destroyEffect.Spawn(this.mTransform);
+            var explodeArea = explodeEffect.GetComponent<ExplodeArea>();
             // The result menu opens only when the explosion effect finishes, and only if a destroy
             // effect is set.
-            ex1.completeAction = () => {
+            explodeArea.completeAction = () => {
                 var resultPrefab = Resources.Load("Menu/TrainResultMenu") as GameObject;
                 GameObject resultGO = Instantiate(resultPrefab, TrainGamePlayMenu.Instance.transform.parent, false);
                 var resultRectTranform = resultGO.GetComponent<RectTransform>();

@@ -68,14 +68,14 @@ public class TruckSoldier : BloodedGameObject, IMove {
             offSet.x = 2f * Random.Range(mTransform.right.x * 0.3f, -mTransform.right.x * 0.3f);
             GameObject soGo = soldierGameObject.Spawn(mTransform.parent, mTransform.position);
             soGo.GetComponent<BHReward>().money = 4;
-            var al = soGo.GetComponent<IMove>();
-            al.SetMoveState(0);
+            var soldierMove = soGo.GetComponent<IMove>();
+            soldierMove.SetMoveState(0);
             gameManager.AddAttacker(soGo.transform);
             // Soldiers are tweened out behind the truck first, and only get a path toward a random
             // point within 1.2 of the target once the tween ends.
             LeanTween.move(soGo, mTransform.position - mTransform.up * 0.15f + offSet, 0.5f).setOnComplete(() =>
             {
-                al.ForceSetMoveTargetPosition(targetPosition.RandomPosition(1.2f));
+                soldierMove.ForceSetMoveTargetPosition(targetPosition.RandomPosition(1.2f));
             });
         }
     }

@@ -84,7 +84,7 @@ public class ServiceTests : TestGame
         UserSetting.ReadData().isPushNotification = false;
         Assert.Equal(-1, LocalPushManager.PushLocal("Energy", "off", 60));
 
-        LocalPushManager.CallAllPushLocal();
+        LocalPushManager.CancelAllPushLocal();
         Assert.Empty(SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.Scheduled);
     }
 

@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public static class BattlePrefabs
 {
-    const string B = "Prefabs/Battle/";
+    const string Folder = "Prefabs/Battle/";
 
     public static void Register()
     {
@@ -38,25 +38,25 @@ public static class BattlePrefabs
         }
 
         // Effects: a short sprite animation that recycles itself.
-        Add(B + "Spark", () => Effect("Spark").gameObject);
-        Add(B + "Fire", () => Effect("Fire").gameObject);
-        Add(B + "BaseExplosion", () =>
+        Add(Folder + "Spark", () => Effect("Spark").gameObject);
+        Add(Folder + "Fire", () => Effect("Fire").gameObject);
+        Add(Folder + "BaseExplosion", () =>
         {
             var area = new GameObject("BaseExplosion").AddComponent<ExplodeArea>();
             area.areaType = ExplodeArea.AreaType.cycle;
             area.radius = 0.6f;
             area.duration = 1f;
             area.interval = 0.2f;
-            area.listExplodeObject = new List<GameObject> { P("Fire") };
+            area.listExplodeObject = new List<GameObject> { Prefab("Fire") };
             return area.gameObject;
         });
-        Add(B + "ShellBlast", () => Blast("ShellBlast", 0, 1.2f, SoundController.SFXTrack.CannonExplode, "Attacker", "Obstacle"));
-        Add(B + "BarrelBlast", () => Blast("BarrelBlast", 300, 1.2f, SoundController.SFXTrack.BarrelExplode, "Attacker", "Obstacle"));
-        Add(B + "TruckBlast", () => Blast("TruckBlast", 0, 1f, SoundController.SFXTrack.VehicalExplode, "Attacker", "Obstacle", "Base"));
-        Add(B + "AirHit", () => Blast("AirHit", 0, 0.3f, SoundController.SFXTrack.VehicalExplode, "Base"));
-        Add(B + "Flash", () => Sprite(new GameObject("Flash")).gameObject);
-        Add(B + "TargetIndicator", () => Sprite(new GameObject("TargetIndicator")).gameObject);
-        Add(B + "BreakEffect", () =>
+        Add(Folder + "ShellBlast", () => Blast("ShellBlast", 0, 1.2f, SoundController.SFXTrack.CannonExplode, "Attacker", "Obstacle"));
+        Add(Folder + "BarrelBlast", () => Blast("BarrelBlast", 300, 1.2f, SoundController.SFXTrack.BarrelExplode, "Attacker", "Obstacle"));
+        Add(Folder + "TruckBlast", () => Blast("TruckBlast", 0, 1f, SoundController.SFXTrack.VehicalExplode, "Attacker", "Obstacle", "Base"));
+        Add(Folder + "AirHit", () => Blast("AirHit", 0, 0.3f, SoundController.SFXTrack.VehicalExplode, "Base"));
+        Add(Folder + "Flash", () => Sprite(new GameObject("Flash")).gameObject);
+        Add(Folder + "TargetIndicator", () => Sprite(new GameObject("TargetIndicator")).gameObject);
+        Add(Folder + "BreakEffect", () =>
         {
             var be = Sprite(new GameObject("BreakEffect")).gameObject.AddComponent<BreakEffect>();
             be.listSprite = new List<Sprite> { Build.Blank("break1"), Build.Blank("break2") };
@@ -64,34 +64,34 @@ public static class BattlePrefabs
         });
 
         // Projectiles: the player's on "Bullet", the attackers' on "EnemyBullet".
-        Add(B + "Bullet", () =>
+        Add(Folder + "Bullet", () =>
         {
             var p = Projectile("Bullet", "Bullet", 10, 0, "Spark");
             p.gameObject.AddComponent<ProjectileSound>();
             return p.gameObject;
         });
-        Add(B + "Shell", () => Projectile("Shell", "Bullet", 6, 0, "ShellBlast").gameObject);
-        Add(B + "EnemyBullet", () => Projectile("EnemyBullet", "EnemyBullet", 4, 2, "Spark").gameObject);
-        Add(B + "AirBullet", () => Projectile("AirBullet", "EnemyBullet", 4, 2, "AirHit").gameObject);
-        Add(B + "Missile", () =>
+        Add(Folder + "Shell", () => Projectile("Shell", "Bullet", 6, 0, "ShellBlast").gameObject);
+        Add(Folder + "EnemyBullet", () => Projectile("EnemyBullet", "EnemyBullet", 4, 2, "Spark").gameObject);
+        Add(Folder + "AirBullet", () => Projectile("AirBullet", "EnemyBullet", 4, 2, "AirHit").gameObject);
+        Add(Folder + "Missile", () =>
         {
             var go = Body("Missile", "Bullet", 0.15f, true);
             var m = go.AddComponent<MissileShadow>();
             m.speed = 5;
-            m.hitAnimation = P("Fire");
+            m.hitAnimation = Prefab("Fire");
             return go;
         });
 
-        Add(B + "Soldier", Soldier);
-        Add(B + "Tank", Tank);
-        Add(B + "Truck", Truck);
-        Add(B + "AirCraft", AirCraft);
-        Add(B + "Ship", Ship);
+        Add(Folder + "Soldier", Soldier);
+        Add(Folder + "Tank", Tank);
+        Add(Folder + "Truck", Truck);
+        Add(Folder + "AirCraft", AirCraft);
+        Add(Folder + "Ship", Ship);
     }
 
     static void Add(string path, System.Func<Object> build) { UnityPlayer.AddResource(path, build); }
 
-    static GameObject P(string name) { return Resources.Load<GameObject>(B + name); }
+    static GameObject Prefab(string name) { return Resources.Load<GameObject>(Folder + name); }
 
     static int Layer(string name) { return LayerMask.NameToLayer(name); }
 
@@ -148,7 +148,7 @@ public static class BattlePrefabs
         var p = Body(name, layer, 0.08f, true).AddComponent<Projectile>();
         p.Speed = speed;
         p.Damage = damage;
-        p.hitAnimation = P(hit);
+        p.hitAnimation = Prefab(hit);
         p.startScale = Vector2.one;
         p.RecycleTime = 3;
         return p;
@@ -164,7 +164,7 @@ public static class BattlePrefabs
     static GameObject Gun(string name, string projectile, int muzzles, bool unFollowMouse)
     {
         var g = Sprite(new GameObject(name)).gameObject.AddComponent<BaseGun>();
-        g.projectTile = P(projectile);
+        g.projectTile = Prefab(projectile);
         g.isUnFollowMouse = unFollowMouse;
         g.listProjectilePositionsSpawn = new List<Vector3>();
         Muzzles(g.listProjectilePositionsSpawn, muzzles);
@@ -175,7 +175,7 @@ public static class BattlePrefabs
     {
         var root = new GameObject(name);
         var g = Sprite(Build.Child("Gun", root.transform)).gameObject.AddComponent<BaseGunAuto>();
-        g.projectTile = P(projectile);
+        g.projectTile = Prefab(projectile);
         g.isUnFollowMouse = true;
         g.listProjectilePositionsSpawn = new List<Vector3>();
         Muzzles(g.listProjectilePositionsSpawn, 1);
@@ -240,9 +240,9 @@ public static class BattlePrefabs
         Sprite(Child("bottom", bridgeGO, new Vector3(0, -0.5f, 0)));
         Sprite(Child("mid", bridgeGO, Vector3.zero));
         bridge.destroySprite = Build.Blank("bridgeBroken");
-        bridge.breakEffect = P("BreakEffect");
-        Obstacle(root, "Barrel", "Barrel", new Vector3(2.5f, 1.2f, 0), 100, P("BarrelBlast"));
-        Obstacle(root, "Crate", "Wood", new Vector3(-2.5f, -1.2f, 0), 150, P("Fire"));
+        bridge.breakEffect = Prefab("BreakEffect");
+        Obstacle(root, "Barrel", "Barrel", new Vector3(2.5f, 1.2f, 0), 100, Prefab("BarrelBlast"));
+        Obstacle(root, "Crate", "Wood", new Vector3(-2.5f, -1.2f, 0), 150, Prefab("Fire"));
         // The water lane the ships patrol.
         var paths = Child("ShipPaths", root, Vector3.zero).AddComponent<ShipPathManager>();
         var path = Child("Path", paths.gameObject, new Vector3(0, 4.5f, 0)).AddComponent<ShipPathsRegen>();
@@ -299,7 +299,7 @@ public static class BattlePrefabs
 
     static SpawnEnity Entry(float delay, int times, float interval, string unit, float x, float y)
     {
-        return new SpawnEnity { delay = delay, repeatTimes = times, repeatInterval = interval, spawnObject = P(unit), positionSpawn = new Vector3(x, y, 0) };
+        return new SpawnEnity { delay = delay, repeatTimes = times, repeatInterval = interval, spawnObject = Prefab(unit), positionSpawn = new Vector3(x, y, 0) };
     }
 
     // ---- units ----
@@ -323,8 +323,8 @@ public static class BattlePrefabs
         var s = Unit<Soldier>(go, 100, 4, AchievementType.Soldier);
         s.shotInterval = 2;
         s.range = 1;
-        s.projectile = P("EnemyBullet");
-        s.destroyAnimation = P("Fire");
+        s.projectile = Prefab("EnemyBullet");
+        s.destroyAnimation = Prefab("Fire");
         s.shotEffect = Sprite(Child("Flash", go, new Vector3(0, 0.2f, 0))).transform;
         s.shotEffect.localScale = Vector3.zero;
         return go;
@@ -336,8 +336,8 @@ public static class BattlePrefabs
     {
         var g = Sprite(Child(name, parent, pos)).gameObject.AddComponent<T>();
         g.listProjectilePositionsSpawn = new List<Vector3> { new Vector3(0, 0.3f, 0) };
-        g.projectTile = P("EnemyBullet");
-        g.shotEffect = P("Flash");
+        g.projectTile = Prefab("EnemyBullet");
+        g.shotEffect = Prefab("Flash");
         g.shotOnlyMainTarget = onlyMainTarget;
         g.range = range;
         g.scanInterval = 2;
@@ -353,7 +353,7 @@ public static class BattlePrefabs
         var t = Unit<Tank>(go, 800, 20, AchievementType.Tank);
         t.getHitSpriteBody = Build.Blank("tankHit");
         t.destroySpriteBody = Build.Blank("tankBroken");
-        t.destroyEffect = P("Fire");
+        t.destroyEffect = Prefab("Fire");
         Turret<Gun>(go, "Gun", Vector3.zero, 4, 20, true);
         return go;
     }
@@ -365,8 +365,8 @@ public static class BattlePrefabs
         var t = Unit<TruckSoldier>(go, 300, 15, AchievementType.Truck);
         t.maxSoldier = 5;
         t.damExplode = 200;
-        t.soldierGameObject = P("Soldier");
-        t.destroyEffect = P("TruckBlast");
+        t.soldierGameObject = Prefab("Soldier");
+        t.destroyEffect = Prefab("TruckBlast");
         t.getHitSprite = Build.Blank("truckHit");
         t.destroySpriteBody = Build.Blank("truckBroken");
         return go;
@@ -381,9 +381,9 @@ public static class BattlePrefabs
         a.turnAngSpeed = 1.5f;
         a.layerScan = LayerMask.GetMask("Base");
         a.getHitSpriteBody = Build.Blank("airHit");
-        a.destroyEffect = P("Fire");
+        a.destroyEffect = Prefab("Fire");
         var gun = Child("Gun", go, new Vector3(0, 0.3f, 0)).AddComponent<AirCraftGun>();
-        gun.projectile = P("AirBullet");
+        gun.projectile = Prefab("AirBullet");
         gun.shotType = AirCraftGun.ShotType.straight;
         return go;
     }
@@ -403,7 +403,7 @@ public static class BattlePrefabs
         ship.layerMask = LayerMask.GetMask("Water");
         ship.ripple = Sprite(Child("Ripple", go, Vector3.zero)).gameObject;
         ship.destroySpriteBody = Build.Blank("shipBroken");
-        ship.destroyEffect = P("Fire");
+        ship.destroyEffect = Prefab("Fire");
         go.AddComponent<BHReward>().money = 50;
         var sw = go.AddComponent<ShipGunSwitch>();
         sw.listCannon = new List<GameObject>();
@@ -414,7 +414,7 @@ public static class BattlePrefabs
             g.gameObject.layer = Layer("Attacker");
             g.gameObject.AddComponent<CircleCollider2D>().radius = 0.25f;
             g.TotalHP = g.CurrentHP = 300;
-            g.destroyEffect = P("Fire");
+            g.destroyEffect = Prefab("Fire");
             sw.listCannon.Add(g.gameObject);
         }
         return go;
