@@ -28,7 +28,7 @@ public class CasterIndicator : MonoBehaviour {
 		var spriteWidth = spriteRenderer.sprite.rect.width;
 		// Assumes 100 pixels per unit: a 200-pixel sprite with diameter 3 gets scale 3 * 100 / 200
 		// = 1.5.
-		var scaleSize = diameter*100/spriteWidth;
+		var scaleSize = diameter*GameConstant.PixelPerUnit/spriteWidth;
 		mTransform.localScale = new Vector3(scaleSize,scaleSize,1);
 	}
 

@@ -85,7 +85,7 @@ public class DebugManager : GALSAROSingletonMonoBehaviour<DebugManager> {
     }
 
     public void ReloadScene() {
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene((int)Scenes.MENU);
     }
 
     public void ResetAll() {

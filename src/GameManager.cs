@@ -92,7 +92,7 @@ public class GameManager : GALSAROSingletonMonoBehaviour<GameManager>
 
     public void Reload()
     {
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene((int)Scenes.MENU);
     }
 
     public void StartGame()

@@ -201,13 +201,13 @@ public class ResultMenu : PopupMenu
     public void ContinueClick()
     {
         UserData.BreakOutStage = 1;
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene((int)Scenes.MENU);
     }
 
     public void MainMenuClick()
     {
         UserData.BreakOutStage = 2;
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene((int)Scenes.MENU);
     }
 
     public void ShowSuggest()

@@ -18,7 +18,7 @@ public class TrainPauseMenu : PopupMenu{
         // The shrink tween ignores time scale so it still runs while the game is paused; the scene
         // loads and time scale is restored only once it finishes.
         LeanTween.scale(forgroundGO.GetComponent<RectTransform>(), Vector2.zero,.4f).setOnComplete(()=>{                     
-            SceneManager.LoadScene(0);
+            SceneManager.LoadScene((int)Scenes.MENU);
             Time.timeScale = 1; 
 
         }).setIgnoreTimeScale(true);

@@ -76,6 +76,6 @@ public class TrainResultMenu : PopupMenu
         user.EN50 += en50;
         // SAVE
         UserData.SaveData(user);
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene((int)Scenes.MENU);
     }
 }

@@ -12,7 +12,7 @@ public static class Build
     /// <summary>A blank 100x100-pixel sprite at 100 pixels a unit.</summary>
     public static Sprite Blank(string name)
     {
-        var sprite = Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 100);
+        var sprite = Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), GameConstant.PixelPerUnit);
         sprite.name = name;
         return sprite;
     }

@@ -9,7 +9,7 @@ using TMPro;
 /// </summary>
 public static class GameMenus
 {
-    static readonly Vector2 ScreenSize = new Vector2(800, 480);
+    static readonly Vector2 ScreenSize = new Vector2(Screen.width, Screen.height);
 
     public static void Register()
     {

@@ -147,7 +147,7 @@ public static class MenuScene
 
         var tutorial = new GameObject("GameTutorial").AddComponent<GameTutorial>();
         tutorial.transform.SetParent(canvas, false);
-        var start = Build.Image("StartPage", canvas, Vector2.zero, new Vector2(800, 480));
+        var start = Build.Image("StartPage", canvas, Vector2.zero, new Vector2(Screen.width, Screen.height));
         start.gameObject.AddComponent<Button>().onClick.AddListener(tutorial.Active);
         Build.Text("Text", start.transform, Vector2.zero, "Tap to start");
         pm.StartPage = start.gameObject;
@@ -173,7 +173,7 @@ public static class MenuScene
         tutorial.Suggestion = (RectTransform)suggestion.transform;
 
         // Above the screen until Show slides it down; stays active, as Purchaser writes to its text.
-        var panel = Build.Image("DebugPanel", canvas, new Vector2(0, 480), new Vector2(800, 480)).transform;
+        var panel = Build.Image("DebugPanel", canvas, new Vector2(0, 480), new Vector2(Screen.width, Screen.height)).transform;
         debug = panel.gameObject.AddComponent<DebugManager>();
         debug.debugText = Build.Text("DebugText", panel, new Vector2(0, 215), "");
         k = 0;

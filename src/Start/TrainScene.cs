@@ -34,7 +34,7 @@ public static class TrainScene
 
         // The rails run back at the train's speed, so they stand still while the train rolls on.
         var rails = Build.Child("Rails", train.transform).AddComponent<TranslateLooping>();
-        rails.speed = 0.3f;
+        rails.speed = manager.speed;
         Build.SpriteChild("Rail", rails.transform, Vector3.zero);
 
         // The camera rides with the train, looking ahead of it.
