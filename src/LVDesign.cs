@@ -20,7 +20,7 @@ public class LVDesign
     /// </summary>
     public static readonly float[] MainGunSpeed ={0.25f, 0.25f, 0.25f, 0.25f, 0.125f, 0.1667f, 0.1667f, 0.1667f, 0.1667f};
     /// <summary>
-    /// Three-level tables cover levels 0 to 2 only.
+    /// Three-level tables, read at level - 1, cover levels 1 to 3.
     /// </summary>
     public static readonly int[]  MainCannonDam = {1000, 800, 2000};
 	public static readonly float[] MainCannonReloadTime = {5f, 6f, 7f};

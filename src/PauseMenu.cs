@@ -139,8 +139,7 @@ public class PauseMenu : PopupMenu
         {
             if (result == ShowResult.Finished)
             {
-                // 0.25f is passed to AddHP, for example a quarter of the bar if AddHP takes a
-                // fraction.
+                // Adds a quarter of the total HP.
                 DefendBaseManager.Instance.AddHP(0.25f);
                 UserData.SaveData(userData);
                 btGetHP.SetActive(false);

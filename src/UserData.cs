@@ -135,7 +135,7 @@ public class UserData {
     }
 
     /// <summary>
-    /// Preset of advanced levels; no caller is shown here.
+    /// Preset of advanced levels for the first play's demo battle.
     /// </summary>
     public static UserData DemoUserData()
     {

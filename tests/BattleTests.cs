@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The battle scene and its level (jobs 1 to 7): stage 2 event 1, which has no tutorial.</summary>
+/// <summary>The battle scene and its level: stage 2 event 1, which has no tutorial.</summary>
 public class BattleTests : TestGame
 {
     static DefendBaseManager Manager { get { return DefendBaseManager.Instance; } }

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The battle's menus: achievements (job 7), the result (8), pause and abort (9), the first
-/// play (10) and the in-battle tutorials (11).</summary>
+/// <summary>The battle's menus: achievements, the result, pause and abort, the first play
+/// and the in-battle tutorials.</summary>
 public class GameMenuTests : TestGame
 {
     static DefendBaseManager Manager { get { return DefendBaseManager.Instance; } }

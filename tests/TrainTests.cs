@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The Aid Train: the run and its result (job 12), its pause (job 13).</summary>
+/// <summary>The Aid Train: the run and its result, its pause.</summary>
 public class TrainTests : TestGame
 {
     static TrainBaseLevel Base { get { return Find("Train").GetComponent<TrainBaseLevel>(); } }
