@@ -80,12 +80,5 @@ public class StageLoader : MonoBehaviour
         var spawners = Instantiate(
             Resources.Load("GameMaps/Dynamic/ASLV" + currentStage + "-" + currentEvent) as GameObject);
         spawners.transform.parent = mTransform;
-
-        var eventResult = new BattleResultData.EventResult();
-        eventResult.isLock = false;
-
-        eventResult.isEnStar = true;
-        eventResult.isFinish = true;
-        eventResult.isHPStar = true;
     }
 }
